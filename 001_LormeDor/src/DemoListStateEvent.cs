@@ -1,0 +1,45 @@
+using System;
+
+namespace LormeDor
+{
+   // Handler type for list selection state changes.
+    public delegate void DemoListStateChangedHandler(DemoList item, DemoListStateEventArgs args);
+	/// <summary>
+	/// Summary description for DemoListStateEventArgs.
+	/// </summary>
+	public class DemoListStateEventArgs : EventArgs
+	{
+		private Object buttonItem;
+		private EventArgs triggerEventArgs;
+        private int currSelection;
+
+        /// <summary>
+        /// Selection index when the event was raised; -1 means no selection.
+        /// </summary>
+        public int SelectedItem
+        {
+            get
+            {
+                return currSelection;
+            }
+        }
+
+		/// <summary>
+		/// DemoList always passes EventArgs.Empty here.
+		/// </summary>
+		public Object TriggerEventArgs
+		{
+			get
+			{
+				return triggerEventArgs;
+			}
+		}
+
+        public DemoListStateEventArgs(Object buttonItem, int currSelection, EventArgs args)
+		{
+			this.buttonItem = buttonItem;
+			this.triggerEventArgs = args;
+            this.currSelection = currSelection;
+		}
+	}
+}
