@@ -2,8 +2,6 @@ using System;
 
 namespace LormeDor
 {
-   // Handler type for list selection state changes.
-    public delegate void DemoListStateChangedHandler(DemoList item, DemoListStateEventArgs args);
 	/// <summary>
 	/// Summary description for DemoListStateEventArgs.
 	/// </summary>
