@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DemoControlLib;
+using LormeDor;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
@@ -787,9 +787,10 @@ namespace TouchPaint
                 invertedY = surface.Height - 1;
             }
 
-            // Only a full-width band of rows is locked. Each band row is therefore bmpData.Width
-            // ints, and column c of band row r sits at c + r * bmpData.Width.
-            Rectangle rect = new Rectangle(0, yOrigin, surface.Width, invertedY - yOrigin);
+            // Full-width rows from the top down to the band's end are locked, since libgdiplus also
+            // writes a lock starting below row 0 back over row 0. Column c of band row r sits at
+            // c + (r + yOrigin) * bmpData.Width.
+            Rectangle rect = new Rectangle(0, 0, surface.Width, invertedY);
             BitmapData bmpData = surface.LockBits(rect, ImageLockMode.ReadWrite, surface.PixelFormat);
             IntPtr Scan0 = bmpData.Scan0;
             int surfaceSize = bmpData.Height * bmpData.Width;
@@ -800,7 +801,7 @@ namespace TouchPaint
             // Run through all of the eraser pixels and apply its alpha value to this surface
             int xOrigin = x - (toolSize / 2);
 
-            for (int rowCounter = 0; rowCounter < bmpData.Height; rowCounter++)
+            for (int rowCounter = 0; rowCounter < invertedY - yOrigin; rowCounter++)
             {
                 for (int colCounter = 0; colCounter < toolSize; colCounter++)
                 {
@@ -813,7 +814,7 @@ namespace TouchPaint
                         Color eraserColor = Color.FromArgb(eraserValues[colCounter + ((rowCounter + cutOffRow) * eraserData.Width)]);
 
                         if (eraserColor.A < 255)
-                            rgbValues[xOrigin + colCounter + rowCounter * bmpData.Width] &= ~(Color.FromArgb(255 - eraserColor.A, 0, 0, 0).ToArgb());
+                            rgbValues[xOrigin + colCounter + (rowCounter + yOrigin) * bmpData.Width] &= ~(Color.FromArgb(255 - eraserColor.A, 0, 0, 0).ToArgb());
                     }
                 }
             }

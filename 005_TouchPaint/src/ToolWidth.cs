@@ -4,6 +4,12 @@ using System.Windows.Forms;
 
 namespace TouchPaint
 {
+    //tool width changed event
+    public delegate void ToolWidthChangedHandler(object sender, ToolWidthEventArgs e);
+    //user has given a new  tool width
+    //then release the mouse button
+    public delegate void ToolWidthDoneHandler(object sender);
+
     /// <summary>
     /// Vertical width slider. The thickness is a percentage of the control's height, kept within
     /// 5..95. Pressing and dragging raise ToolWidthChanged, and releasing raises ToolWidthDone.
