@@ -432,9 +432,9 @@ namespace LormeDor
             {
                 fontName = value;
                 // A zero height would ask for a zero-size font, which the Font constructor
-                // rejects.
+                // rejects. A fixed FontSize is kept.
                 if (Height > 0)
-                    Font = new Font(fontName, (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
+                    Font = new Font(fontName, fontSize > 0.0f ? (float)fontSize : (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
             }
         }
 

@@ -142,8 +142,8 @@ namespace VelbeTec
 
         private void TimeoutTimerEventProcessor( Object myObject, EventArgs myEventArgs )
         {
-            // time out, close for now
-            Close();
+            // time out, close for now: the stage on top closes and leaves Exit as the next stage
+            Application.OpenForms[ Application.OpenForms.Count - 1 ].Close();
         }
 
         private void Main_Load( object sender, EventArgs e )
@@ -242,8 +242,8 @@ namespace VelbeTec
                     stage.ShowDialog();
             }
 
-            // all done
-            Close();
+            // all done; the form closes once Load has returned
+            BeginInvoke( new MethodInvoker( Close ) );
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using LormeDor;
 
 namespace VelbeTec
 {
@@ -119,6 +120,7 @@ namespace VelbeTec
             g_rScreen = Screen.AllScreens[g_monitor].Bounds;
 
             g_currentLocalization = g_settings.LocalizationFile;
+            g_local.ReadSettings(g_currentLocalization);
             
 			// These must run before any window is created, so the warning box above must stay
 			// after them or be created without visual styles.
