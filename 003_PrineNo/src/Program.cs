@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Drawing;
 using System.Xml.Serialization;
+using LormeDor;
 
 namespace PrineNo
 {
@@ -51,6 +52,7 @@ namespace PrineNo
             // This always replaces the 800x600 default.
             g_rScreen = Screen.AllScreens[g_monitor].Bounds;
             g_currentLocalization = g_settings.LocalizationFile;
+            g_local.ReadSettings(g_currentLocalization);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Only exceptions that escape Run are reported, and the app ends after the message.
