@@ -66,6 +66,15 @@ namespace LormeDor
 			parentSize = new Size( Width, Height );
 		}
 
+		/// <summary>
+		/// Makes the next paint lay the control out again for its parent's size.
+		/// </summary>
+		public void SetFinalSize()
+		{
+			uiInitted = false;
+			Invalidate();
+		}
+
 
 		/// <summary>
 		/// TextHeight

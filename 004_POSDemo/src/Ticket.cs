@@ -150,7 +150,7 @@ namespace POSDemo
                     text += (Main.lsettings.GetLocalString("L") + " ");
                     break;
                 case MenuItem.ItemSizes.x_large:
-                    text += Main.lsettings.GetLocalString("X");
+                    text += (Main.lsettings.GetLocalString("X") + " ");
                     break;
             }
 
@@ -165,7 +165,7 @@ namespace POSDemo
 
             float cost;
 
-            if (Main.lsettings.TaxMode == LocalSettings.TaxDisplayMode.NotIncluded)
+            if ((Main.lsettings.TaxMode == LocalSettings.TaxDisplayMode.NotIncluded) || !ticket[index].Taxable)
                 cost = ticket[index].Cost * ticket[index].Count;
             else
                 cost = (ticket[index].Cost + (ticket[index].Cost * (Main.lsettings.TaxRate / 100.0f))) * ticket[index].Count;

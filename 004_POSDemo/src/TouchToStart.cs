@@ -137,6 +137,7 @@ namespace POSDemo
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.Name = "TouchToStart";
 			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.ClientSizeChanged += new System.EventHandler(this.TouchToStart_ClientSizeChanged);
 			this.ResumeLayout(false);
