@@ -289,7 +289,7 @@ namespace LormeDor
             {
                 float newSize = (Width * Font.Size) / lineSize.Width;
                 Font = new Font(fontName, newSize, Font.Style, GraphicsUnit.Pixel);
-                lineSize = e.Graphics.MeasureString(Text, Font);
+                lineSize = e.Graphics.MeasureString(Items[0], Font);
                 NumLines = (int)(Height / lineSize.Height);
             }
 
@@ -379,7 +379,7 @@ namespace LormeDor
             // Each tick moves 10 px. Past either limit the list snaps to that end through
             // ScrollToTop or ScrollToBottom and the timer stops.
             int newScrollOffset = ScrollOffset + autoscrollDir * 10;
-            if (newScrollOffset < -((Items.Count - 10) * (Height / NumLines)))
+            if (newScrollOffset < -((Items.Count - NumLines) * (Height / NumLines)))
             {
                 ScrollToBottom();
                 autoscrollDir = 0;
