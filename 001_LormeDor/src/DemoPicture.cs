@@ -112,8 +112,7 @@ namespace LormeDor
 					}
 
 					// Unanchored axes keep the scaled centre. Left and Top keep the scaled near
-					// edge, while Right and Bottom put Location at the old far edge times the
-					// scale.
+					// edge, while Right and Bottom keep the scaled far edge.
 					PointF scalingFactor = new PointF( (float)this.Parent.Size.Width / (float)parentSize.Width,
 						(float)this.Parent.Size.Height / (float)parentSize.Height );
 
@@ -140,24 +139,24 @@ namespace LormeDor
 								(int)(oldLocation.Y * scalingFactor.Y) );
 							break;
 						case AnchorStyles.Top|AnchorStyles.Right:
-							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X),
+							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X) - Size.Width,
 								(int)(oldLocation.Y * scalingFactor.Y) );
 							break;
 						case AnchorStyles.Right:
-							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X),
+							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X) - Size.Width,
 								newCenter.Y - Size.Height/2 );
 							break;
 						case AnchorStyles.Bottom|AnchorStyles.Right:
-							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X),
-								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) );
+							Location = new Point( (int)((oldLocation.X + oldSize.Width) * scalingFactor.X) - Size.Width,
+								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) - Size.Height );
 							break;
 						case AnchorStyles.Bottom:
 							Location = new Point( newCenter.X - Size.Width/2,
-								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) );
+								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) - Size.Height );
 							break;
 						case AnchorStyles.Bottom|AnchorStyles.Left:
 							Location = new Point( (int)(oldLocation.X * scalingFactor.X),
-								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) );
+								(int)((oldLocation.Y + oldSize.Height) * scalingFactor.Y) - Size.Height );
 							break;
 					}
 				}
