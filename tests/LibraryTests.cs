@@ -33,20 +33,10 @@ namespace Tests
             return bitmap;
         }
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
         static int AnimX(DemoAnimStack anim)
         {
             Point p = anim.AnimImagePosition;
             return p.X;
-        }
-
-        static void Raise(Control c, string method)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         }
 
         static float TextWidth(Control c)
@@ -129,11 +119,11 @@ namespace Tests
             {
                 button.SetFinalSize();
                 Assert.False(Shows(button, Color.Magenta));
-                Raise(button, "OnMouseEnter");
+                Ui.Raise(button, "OnMouseEnter", EventArgs.Empty);
                 Assert.Equal(eButtonState.Over, button.ButtonState);
                 Assert.Same(button.OverImage, button.Image);
                 Assert.True(Shows(button, Color.Magenta));
-                Raise(button, "OnMouseLeave");
+                Ui.Raise(button, "OnMouseLeave", EventArgs.Empty);
                 Assert.Same(button.NormalImage, button.Image);
                 button.Enabled = false;
                 Assert.Equal(eButtonState.Disabled, button.ButtonState);
@@ -358,7 +348,7 @@ namespace Tests
             using (Form form = ListForm())
             {
                 DemoList list = List(form, 2);
-                int row = list.Height / Field<int>(list, "NumLines");
+                int row = list.Height / Ui.Field<int>(list, "NumLines");
                 Ui.Down(list, 5, row / 2);
                 Ui.Up(list, 5, row / 2);
                 Assert.Equal(0, list.GetSelection());
@@ -374,16 +364,16 @@ namespace Tests
             using (Form form = ListForm())
             {
                 DemoList list = List(form, 30);
-                int lines = Field<int>(list, "NumLines"), row = list.Height / lines;
-                Assert.Equal(-(30 - lines) * row, Field<int>(list, "ScrollOffset"));
+                int lines = Ui.Field<int>(list, "NumLines"), row = list.Height / lines;
+                Assert.Equal(-(30 - lines) * row, Ui.Field<int>(list, "ScrollOffset"));
                 list.ScrollToTop();
                 Assert.Equal(0, list.GetSelection());
-                Assert.Equal(0, Field<int>(list, "ScrollOffset"));
+                Assert.Equal(0, Ui.Field<int>(list, "ScrollOffset"));
                 list.ScrollToItem(15);
-                Assert.Equal(-(15 - lines / 2) * row, Field<int>(list, "ScrollOffset"));
+                Assert.Equal(-(15 - lines / 2) * row, Ui.Field<int>(list, "ScrollOffset"));
                 list.ChangeItem(29, "Changed");
                 Assert.Equal(29, list.GetSelection());
-                Assert.Equal(-(30 - lines) * row, Field<int>(list, "ScrollOffset"));
+                Assert.Equal(-(30 - lines) * row, Ui.Field<int>(list, "ScrollOffset"));
             }
         }
 
@@ -396,10 +386,10 @@ namespace Tests
                 Ui.Down(list, 5, 5);
                 Ui.Move(list, 5, -20);
                 Ui.Pump(200);
-                int offset = Field<int>(list, "ScrollOffset");
-                Assert.True(offset > -(12 - Field<int>(list, "NumLines")) * (list.Height / Field<int>(list, "NumLines")));
+                int offset = Ui.Field<int>(list, "ScrollOffset");
+                Assert.True(offset > -(12 - Ui.Field<int>(list, "NumLines")) * (list.Height / Ui.Field<int>(list, "NumLines")));
                 Ui.Pump(2000);
-                Assert.Equal(0, Field<int>(list, "ScrollOffset"));
+                Assert.Equal(0, Ui.Field<int>(list, "ScrollOffset"));
                 Assert.Equal(0, list.GetSelection());
                 Ui.Up(list, 5, -20);
             }
@@ -440,7 +430,7 @@ namespace Tests
                 List<string> seen = new List<string>();
                 for (DateTime end = DateTime.Now.AddSeconds(4); DateTime.Now < end && seen.Count < 7; Application.DoEvents())
                 {
-                    string now = Field<object>(anim, "timerMode") + " " + AnimX(anim);
+                    string now = Ui.Field<object>(anim, "timerMode") + " " + AnimX(anim);
                     if (seen.Count == 0 || seen[seen.Count - 1] != now)
                         seen.Add(now);
                 }

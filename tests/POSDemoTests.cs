@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LormeDor;
 using POSDemo;
@@ -33,11 +32,6 @@ namespace Tests
             if (main != null)
                 main.Close();
             Ui.Pump(100);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
         // The touch-to-start prompt, which runs on a thread of its own, or null while none is open.
@@ -87,10 +81,10 @@ namespace Tests
                 Click(c == '.' ? "btnPoint" : "btn" + c);
         }
 
-        List<string> Display { get { return Field<List<string>>(Ui.Find<POSDisplay>(main, "displayPOS"), "Lines"); } }
+        List<string> Display { get { return Ui.Field<List<string>>(Ui.Find<POSDisplay>(main, "displayPOS"), "Lines"); } }
         DemoList List { get { return Ui.Find<DemoList>(main, "listTape"); } }
-        List<string> Tape { get { return Field<List<string>>(List, "Items"); } }
-        Ticket Ticket { get { return Field<Ticket>(main, "ticket"); } }
+        List<string> Tape { get { return Ui.Field<List<string>>(List, "Items"); } }
+        Ticket Ticket { get { return Ui.Field<Ticket>(main, "ticket"); } }
 
         [Fact]
         public void P1_SettingsAndTheLocalizationFileNamedThereAreRead()
@@ -124,8 +118,7 @@ namespace Tests
             TouchToStart prompt = Prompt();
             Assert.Equal(Program.g_rScreen.X + (Program.g_rScreen.Width - prompt.Width) / 2, prompt.Left);
             Ui.Answer<Sizes>(s => Ui.Find<DemoButton>(s, "btnSmall").PerformClick());
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(Ui.Find<DemoButton>(main, "btnItem0"), new object[] { EventArgs.Empty });
+            Ui.Raise(Ui.Find<DemoButton>(main, "btnItem0"), "OnClick", EventArgs.Empty);
             Ui.Pump(200);
             Assert.False(prompt.Visible);
             Assert.Equal(new[] { "1  S Coffee               1.50" }, Tape);
@@ -239,14 +232,14 @@ namespace Tests
         public void P7_CustomerDisplayIsOpenedOnTheComPortAndClosedAtExit()
         {
             Start();
-            CustomerDisplay display = Field<CustomerDisplay>(main, "customerDisplay");
-            SerialPort port = Field<SerialPort>(display, "Port");
+            CustomerDisplay display = Ui.Field<CustomerDisplay>(main, "customerDisplay");
+            SerialPort port = Ui.Field<SerialPort>(display, "Port");
             Assert.Equal("COM" + Main.settings.ComPort, port.PortName);
             Assert.False(port.IsOpen);
             Item(2, 0);
             Assert.Single(Tape);
             main.Close();
-            Assert.Null(Field<SerialPort>(display, "Port"));
+            Assert.Null(Ui.Field<SerialPort>(display, "Port"));
         }
 
         [Fact]

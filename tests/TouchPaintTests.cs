@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using TouchPaint;
 using Xunit;
@@ -18,15 +17,10 @@ namespace Tests
         {
             if (main != null && !main.IsDisposed)
             {
-                ((Form)Get(main, "preview")).Close();
+                ((Form)Ui.Field<object>(main, "preview")).Close();
                 main.Close();
             }
             Ui.Pump(50);
-        }
-
-        static object Get(object obj, string field)
-        {
-            return obj.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
         }
 
         // Sets Program's options as Program.Main does for the given arguments and shows Main full-screen.
@@ -46,11 +40,11 @@ namespace Tests
 
         void Click(string name)
         {
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(C(name), new object[] { EventArgs.Empty });
+            Ui.Raise(C(name), "OnClick", EventArgs.Empty);
             Ui.Pump(20);
         }
 
-        Color At(int x, int y) { return ((Bitmap)Get(C("ctrlPaintSurface"), "surface")).GetPixel(x, y); }
+        Color At(int x, int y) { return ((Bitmap)Ui.Field<object>(C("ctrlPaintSurface"), "surface")).GetPixel(x, y); }
 
         // A press, moves and release on the control; on the paint surface this is one stroke.
         void Drag(string control, params int[] xy)
@@ -101,18 +95,18 @@ namespace Tests
         {
             Start();
             Click("picBrushSolid");
-            Assert.Equal(Main.BrushTools.BRUSH_FEATHERED, Get(main, "currBrush"));
+            Assert.Equal(Main.BrushTools.BRUSH_FEATHERED, Ui.Field<object>(main, "currBrush"));
             Click("picBrushShapes");
-            Assert.Equal(Main.ShapeTools.SHAPE_CIRCLE, Get(main, "currShape"));
+            Assert.Equal(Main.ShapeTools.SHAPE_CIRCLE, Ui.Field<object>(main, "currShape"));
             foreach (Main.ShapeTools shape in new[] { Main.ShapeTools.SHAPE_HEART, Main.ShapeTools.SHAPE_PAW, Main.ShapeTools.SHAPE_CIRCLE, Main.ShapeTools.SHAPE_HEART })
             {
                 Click("picBrushShapes");
-                Assert.Equal(shape, Get(main, "currShape"));
+                Assert.Equal(shape, Ui.Field<object>(main, "currShape"));
             }
             Click("picBrushSolid");
             Click("picBrushShapes");
-            Assert.Equal(Main.ShapeTools.SHAPE_HEART, Get(main, "currShape"));
-            Assert.Equal(Main.BrushTools.BRUSH_FEATHERED, Get(main, "currBrush"));
+            Assert.Equal(Main.ShapeTools.SHAPE_HEART, Ui.Field<object>(main, "currShape"));
+            Assert.Equal(Main.BrushTools.BRUSH_FEATHERED, Ui.Field<object>(main, "currBrush"));
         }
 
         [Fact]
@@ -190,9 +184,9 @@ namespace Tests
         {
             Start();
             Drag("ctrlToolWidth", 5, -50);
-            Assert.Equal(5, Get(C("ctrlPaintSurface"), "toolSize"));
+            Assert.Equal(5, Ui.Field<object>(C("ctrlPaintSurface"), "toolSize"));
             Drag("ctrlToolWidth", 5, 10, 5, 1000);
-            Assert.Equal(95, Get(C("ctrlPaintSurface"), "toolSize"));
+            Assert.Equal(95, Ui.Field<object>(C("ctrlPaintSurface"), "toolSize"));
         }
 
         [Fact]
@@ -208,7 +202,7 @@ namespace Tests
         public void T7_PreviewShowsOnAChangeForOneSecond()
         {
             Start();
-            Form preview = (Form)Get(main, "preview");
+            Form preview = (Form)Ui.Field<object>(main, "preview");
             Click("picBrushStippled");
             Assert.True(preview.Visible);
             Ui.Pump(1300);
@@ -219,7 +213,7 @@ namespace Tests
         public void PreviewStaysWhileTheWidthIsHeld()
         {
             Start();
-            Form preview = (Form)Get(main, "preview");
+            Form preview = (Form)Ui.Field<object>(main, "preview");
             Control width = C("ctrlToolWidth");
             Ui.Down(width, 5, 30);
             Ui.Pump(1300);

@@ -36,10 +36,17 @@ namespace Tests
             return (T)found[0];
         }
 
-        static void Raise(Control control, string method, EventArgs args)
+        // Raises a protected Control event method such as OnClick or OnMouseEnter.
+        public static void Raise(Control control, string method, EventArgs args)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(control, new object[] { args });
+        }
+
+        // Reads a private field of an object.
+        public static T Field<T>(object obj, string name)
+        {
+            return (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
         }
 
         public static void Down(Control control, int x, int y)

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Globalization;
-using System.Reflection;
 using System.Windows.Forms;
 using LormeDor;
 using VelbeTec;
@@ -34,15 +33,10 @@ namespace Tests
             Ui.Find<DemoButton>(stage, button).PerformClick();
         }
 
-        static object Field(Seats map, string name)
-        {
-            return typeof(Seats).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
-        }
-
         // Taps the seat map at a fraction of its artwork, the map scrolled to the top.
         static void TapSeat(Seats map, double x, double y)
         {
-            Image art = (Image)Field(map, "backgroundImage");
+            Image art = (Image)Ui.Field<object>(map, "backgroundImage");
             map.ScrollToTop();
             Ui.Down(map, (int)(x * art.Width), (int)(y * art.Height));
             Ui.Up(map, (int)(x * art.Width), (int)(y * art.Height));
@@ -102,10 +96,10 @@ namespace Tests
             {
                 Seats map = Ui.Find<Seats>(stage, "seats");
                 TapSeat(map, 0.227, 0.303);     // first economy row, seat A: free
-                Assert.Equal(new Point(0, 0), Field(map, "pSelSeat"));
+                Assert.Equal(new Point(0, 0), Ui.Field<object>(map, "pSelSeat"));
                 TapSeat(map, 0.426, 0.303);     // same row, seat C: taken
-                Assert.Equal(new Point(0, 0), Field(map, "pSelSeat"));
-                Assert.False((bool)Field(map, "bSelFirstClass"));
+                Assert.Equal(new Point(0, 0), Ui.Field<object>(map, "pSelSeat"));
+                Assert.False((bool)Ui.Field<object>(map, "bSelFirstClass"));
                 Click(stage, "btnAccept");
                 Assert.Equal(Main.Stages.BoardingPass, reported);
             }
@@ -123,8 +117,8 @@ namespace Tests
                 Ui.Answer<FCUpgrade>(dialog => { asked = true; Click(dialog, answer); });
                 TapSeat(map, 0.311, 0.039);     // first class row 1, seat B: free
                 Assert.True(asked);
-                Assert.Equal(upgraded, (bool)Field(map, "bSelFirstClass"));
-                Assert.Equal(upgraded ? new Point(1, 0) : new Point(2, 9), Field(map, "pSelSeat"));
+                Assert.Equal(upgraded, (bool)Ui.Field<object>(map, "bSelFirstClass"));
+                Assert.Equal(upgraded ? new Point(1, 0) : new Point(2, 9), Ui.Field<object>(map, "pSelSeat"));
                 Click(stage, "btnBack");
                 Assert.Equal(Main.Stages.BagCheck, reported);
             }
