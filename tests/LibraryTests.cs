@@ -11,7 +11,7 @@ namespace Tests
     // The controls of LormeDor on a shown form, laid out for 800x600 as the programs do.
     public class LibraryTests
     {
-        static Form Show(int width, int height, params Control[] controls)
+        static Form Make(int width, int height, params Control[] controls)
         {
             Form form = new Form();
             form.FormBorderStyle = FormBorderStyle.None;
@@ -19,6 +19,12 @@ namespace Tests
             form.Size = new Size(width, height);
             form.BackgroundImage = Img(Color.Navy, 800, 600);
             form.Controls.AddRange(controls);
+            return form;
+        }
+
+        static Form Show(int width, int height, params Control[] controls)
+        {
+            Form form = Make(width, height, controls);
             Cursor.Position = new Point(1023, 767);
             form.Show();
             Ui.Pump(100);
@@ -187,8 +193,14 @@ namespace Tests
                 Assert.Same(b.DisabledImage, b.Image);
                 b.Enabled = true;
                 Assert.True(a.Enabled);
+                List<object> seen = new List<object>();
+                a.DemoButtonStateEcho += (s, e) => { lock (seen) seen.Add(e.ButtonItem + " " + e.ButtonState); };
                 Ui.Down(a, 50, 50);
                 Assert.Equal(eButtonState.Pressed, b.ButtonState);
+                Ui.Pump(800);
+                Assert.Equal(eButtonState.Held, a.ButtonState);
+                Assert.Same(b.PressedImage, b.Image);
+                Assert.Contains(a + " " + eButtonState.Held, seen);
                 Ui.Up(a, 50, 50);
                 Assert.Equal(eButtonState.Normal, b.ButtonState);
                 DemoButtonBase.DisableEchoButtonPair(a, b);
@@ -336,6 +348,20 @@ namespace Tests
                 Assert.Equal(1, list.GetSelection());
                 list.RemoveItem(0);
                 Assert.Equal(0, list.GetSelection());
+                // A removed line is repainted away when the selection stays and when the list empties.
+                int painted = 0;
+                list.Invalidated += delegate { painted++; };
+                list.AddItem("Fourth line");
+                list.SetSelection(0);
+                painted = 0;
+                list.RemoveItem(1);
+                Assert.Equal(0, list.GetSelection());
+                Assert.True(painted > 0);
+                painted = 0;
+                list.RemoveItem(0);
+                Assert.Equal(-1, list.GetSelection());
+                Assert.True(painted > 0);
+                list.AddItem("Fifth line");
                 list.ClearItems();
                 Assert.Equal(-1, list.GetSelection());
                 Assert.Equal(-1, seen[seen.Count - 1]);
@@ -374,6 +400,28 @@ namespace Tests
                 list.ChangeItem(29, "Changed");
                 Assert.Equal(29, list.GetSelection());
                 Assert.Equal(-(30 - lines) * row, Ui.Field<int>(list, "ScrollOffset"));
+            }
+        }
+
+        [Fact]
+        public void ListFilledBeforeItIsShownShowsItsLastLines()
+        {
+            DemoList list = new DemoList();
+            list.Bounds = new Rectangle(100, 100, 200, 200);
+            using (Form form = Make(800, 600, list))
+            {
+                form.Load += delegate
+                {
+                    list.SetFinalSize();
+                    for (int i = 0; i < 10; i++)
+                        list.AddItem(string.Format("Line {0,2}  Coffee  1.50", i));
+                };
+                form.Show();
+                Ui.Pump(100);
+                int lines = Ui.Field<int>(list, "NumLines"), row = list.Height / lines;
+                Assert.True(lines > 1);
+                Assert.Equal(-Math.Max(0, 10 - lines) * row, Ui.Field<int>(list, "ScrollOffset"));
+                Assert.Equal(9, list.GetSelection());
             }
         }
 

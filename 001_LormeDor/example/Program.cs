@@ -147,7 +147,7 @@ namespace LormeDorExample
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            lines.Add(string.Format("Line {0,-3} at {1:HH:mm:ss}", lines.Count + 1, DateTime.Now));
+            lines.Add(string.Format("Line {0:D3} at {1:HH:mm:ss}", lines.Count + 1, DateTime.Now));
             this.listLines.AddItem(lines[lines.Count - 1]);
         }
 

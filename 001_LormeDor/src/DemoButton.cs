@@ -43,7 +43,7 @@ namespace LormeDor
         {
             heldTimer.Enabled = false;
             buttonState = eButtonState.Held;            
-            NotifyButtonStateEcho(sender,eButtonState.Held);                   
+            NotifyButtonStateEcho(this,eButtonState.Held);                   
         }
         protected override void OnClick(EventArgs e)
         {

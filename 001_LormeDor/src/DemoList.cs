@@ -163,8 +163,8 @@ namespace LormeDor
             if (!(index < Items.Count))  // index never less than 0!
                 return;
             Items.RemoveAt(index);
-            // The selection is clamped to the last remaining item. The event fires in every
-            // branch, through ScrollToBottom in the middle one.
+            // The selection is clamped to the last remaining item. The event fires and the
+            // control repaints in every branch, through ScrollToBottom in the middle one.
             if (Items.Count == 0 )
             {
                 Selected = -1;
@@ -178,7 +178,7 @@ namespace LormeDor
             }
             else if (DemoListStateEcho != null)
                 DemoListStateEcho.Invoke(this, new DemoListStateEventArgs(this, Selected, EventArgs.Empty));
-
+            this.Invalidate();
         }
 
         public void ChangeItem(int index, string item)
@@ -291,6 +291,9 @@ namespace LormeDor
                 Font = new Font(fontName, newSize, Font.Style, GraphicsUnit.Pixel);
                 lineSize = e.Graphics.MeasureString(Items[0], Font);
                 NumLines = (int)(Height / lineSize.Height);
+                // Items added before NumLines was known scrolled by a row the height of the list.
+                if (ScrollOffset < -((Items.Count - NumLines) * (Height / NumLines)))
+                    ScrollOffset = Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines)));
             }
 
             // Rows are drawn downward from ScrollOffset. Rows outside the control are still drawn
