@@ -122,6 +122,11 @@ namespace Tests
             Assert.Equal(0, At(250, 300).A);
             Assert.Equal(255, At(150, 300).A);
             Assert.Equal(255, At(250, 20).A);
+            // After the eraser the brush paints and previews in the picked colour again.
+            Click("picBrushSolid");
+            Drag("ctrlPaintSurface", 250, 450);
+            Assert.Equal(Color.Red.ToArgb(), At(250, 450).ToArgb());
+            Assert.Equal(Color.FromArgb(0, Color.Red).ToArgb(), Ui.Field<Color>(Ui.Field<object>(main, "preview"), "toolColor").ToArgb());
         }
 
         [Fact]
@@ -193,6 +198,10 @@ namespace Tests
         public void T6_ColourPickReachesTheSurface()
         {
             Start();
+            // The first stroke paints in the colour under the cursor at the palette's bottom, black.
+            Drag("ctrlPaintSurface", 300, 100);
+            Assert.Equal(Ui.Field<Color>(C("ctrlToolColor"), "toolColor").ToArgb(), At(300, 100).ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), At(300, 100).ToArgb());
             PickBlue();
             Drag("ctrlPaintSurface", 300, 300);
             Assert.Equal(Color.Blue.ToArgb(), At(300, 300).ToArgb());
@@ -243,6 +252,9 @@ namespace Tests
             Drag("ctrlPaintSurface", 100, 200, 400, 200);
             Click("picClear");
             Assert.Equal(0, At(250, 200).A);
+            Assert.True(C("picUndo").Enabled);
+            Click("picUndo");
+            Assert.Equal(255, At(250, 200).A);
         }
 
         [Fact]

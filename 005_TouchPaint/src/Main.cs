@@ -579,6 +579,9 @@ namespace TouchPaint
 		{
 			this.ctrlPaintSurface.PaintTool = tool;
 			currTool = tool;
+			// Every tool paints in the colour the colour control shows; the eraser then sets black.
+			this.ctrlPaintSurface.PaintColor = this.ctrlToolColor.CurrentColor;
+			this.preview.PreviewToolColor = this.ctrlToolColor.CurrentColor;
 
 			this.picEraser.BackgroundImage = Properties.Resources.Eraser;
 			this.picPaintCan.BackgroundImage = Properties.Resources.PaintCan;

@@ -236,10 +236,11 @@ namespace TouchPaint
 
         /// <summary>
         /// Fills the bitmap in 'surface' with BackColour, making
-        /// the background look as would initially be expected
+        /// the background look as would initially be expected, saving the page for undo first
         /// </summary>
         public void Clear()
         {
+            this.SaveForUndo();
             Rectangle rect = new Rectangle(0,0,Width,Height);
             BitmapData bmpData = surface.LockBits(rect, ImageLockMode.ReadWrite, surface.PixelFormat);
             IntPtr Scan0 = bmpData.Scan0;

@@ -58,6 +58,12 @@ namespace TouchPaint
         //the pallete
         protected Bitmap Palette;//for caculate the color
 
+        //the color under the cursor
+        public Color CurrentColor
+        {
+            get { return this.toolColor; }
+        }
+
         //define events
         public event ToolColorChangedHandler ToolColorChanged;
         public event ToolColorDoneHandler ToolColorDone;
