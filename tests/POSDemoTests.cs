@@ -258,6 +258,10 @@ namespace Tests
             Assert.Equal(new[] { "Tendered: $5.00", "Change: $1.25" }, Display);
             Ui.Pump(1700);
             Assert.Equal("Thank you", Display[0]);
+            // The tendered amount is not typed any more
+            Click("btnEnter");
+            Assert.StartsWith("1    Biscotti", Tape[0]);
+            Assert.Equal(3.75f, Ticket.GetTotal(), 2);
         }
 
         [Fact]
@@ -284,6 +288,14 @@ namespace Tests
             Assert.Equal("Authorizing...", Display[0]);
             Ui.Pump(1700);
             Assert.Equal("Thank you", Display[0]);
+            // On the next sale the reader's keys reach the sales screen again
+            Click("btnNew");
+            Assert.NotNull(Prompt());
+            TouchToStart.CloseTouchToStart();
+            Ui.Pump(200);
+            Item(2, 1);
+            Click("btnPay");
+            Assert.True(main.ContainsFocus);
         }
 
         [Fact]

@@ -723,14 +723,17 @@ namespace POSDemo
                 ShowText(0, lsettings.GetLocalString("Tendered:") + " " + lsettings.CurrencySymbol + tendered.ToString("F2"));
                 ShowText(1, lsettings.GetLocalString("Change:") + " " + lsettings.CurrencySymbol + (tendered - total).ToString("F2"));
                 paying = false;
+                entry = "";
                 timerThanks.Start();
             }
             else
                 btnPay_Click(sender, e);    // Less than the total is refused
         }
 
+        // The sales screen takes the keyboard focus, so the card reader's keys reach Main_KeyPress
         private void btnPay_Click(object sender, System.EventArgs e)
         {
+            btnPay.Focus();
             paying = true;
             entry = "";
             ShowText(0, lsettings.GetLocalString("Swipe card"));
