@@ -78,6 +78,20 @@ namespace Tests
                 Raise(control, "OnKeyPress", new KeyPressEventArgs(key));
         }
 
+        // Presses and releases a key as the keyboard does: the key messages go to the window that has
+        // the keyboard focus and pass through the message loop (Mono's XplatUI).
+        public static void Key(Keys key)
+        {
+            Type xplat = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+            BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            IntPtr focus = (IntPtr)xplat.GetMethod("GetFocus", all).Invoke(null, null);
+            MethodInfo post = xplat.GetMethod("PostMessage", all, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            foreach (int message in new[] { 0x100, 0x101 })     // WM_KEYDOWN, WM_KEYUP
+                post.Invoke(null, new object[] { focus, Enum.ToObject(msg, message), (IntPtr)key, IntPtr.Zero });
+            Pump(50);
+        }
+
         // Answers the next modal dialog of type T with the given action, from a timer started before it opens.
         public static void Answer<T>(Action<T> action) where T : Form
         {

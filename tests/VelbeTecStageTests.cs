@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.Reflection;
 using System.Windows.Forms;
 using LormeDor;
 using VelbeTec;
@@ -121,6 +122,44 @@ namespace Tests
                 Assert.Equal(upgraded ? new Point(1, 0) : new Point(2, 9), Ui.Field<object>(map, "pSelSeat"));
                 Click(stage, "btnBack");
                 Assert.Equal(Main.Stages.BagCheck, reported);
+            }
+        }
+
+        [Fact]
+        public void ATapJustBelowTheLastRowTakesTheLastRow()
+        {
+            using (Form stage = Show(d => new SeatStage(d)))
+            {
+                Seats map = Ui.Find<Seats>(stage, "seats");
+                Ui.Answer<FCUpgrade>(dialog => Click(dialog, "btnOK"));
+                TapSeat(map, 0.311, 0.039);     // upgraded once, first class taps select directly
+                TapSeat(map, 0.311, 0.253);     // half a seat below the last first class row, seat B
+                Assert.Equal(new Point(1, 5), Ui.Field<object>(map, "pSelSeat"));
+                TapSeat(map, 0.227, 0.978);     // half a seat below the last economy row, seat A
+                Assert.Equal(new Point(0, 21), Ui.Field<object>(map, "pSelSeat"));
+                Click(stage, "btnBack");
+            }
+        }
+
+        [Fact]
+        public void SeatMapTimeoutUnderTheUpgradeDialogClosesBothAndGoesToStart()
+        {
+            using (Form stage = Show(d => new SeatStage(d)))
+            {
+                ((Timer)typeof(SeatStage).GetField("TimeoutTimer", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Interval = 500;
+                FCUpgrade upgrade = null;
+                Ui.Answer<FCUpgrade>(dialog => upgrade = dialog);
+                // Closes a dialog the timeout left open, so that a failure does not wait two minutes
+                Timer rescue = new Timer();
+                rescue.Interval = 3000;
+                rescue.Tick += delegate { rescue.Stop(); if (upgrade != null) upgrade.Close(); };
+                rescue.Start();
+                TapSeat(Ui.Find<Seats>(stage, "seats"), 0.311, 0.039);     // returns when the dialog closes
+                Ui.Pump(200);
+                rescue.Dispose();
+                Assert.Equal(Main.Stages.Start, reported);
+                Assert.False(upgrade.Visible);
+                Assert.False(stage.Visible);
             }
         }
 

@@ -133,6 +133,31 @@ namespace Tests
         }
 
         [Fact]
+        public void TheItineraryShowsTheSwipedNameOrTheReservationNumberTyped()
+        {
+            Ui.Type(Open(typeof(SwipeStage)), "%B4111111111111111^SMITH/JOHN ^2512?\r");
+            Assert.Equal("JOHN SMITH", Ui.Find<DemoText>(Open(typeof(AcceptStage)), "textName").Text);
+            Form keypad = Open(typeof(KeypadStage));
+            foreach (string key in new[] { "btnDigit1", "btnDigit9", "btnDigit1", "btnDigit1", "btnEnter" }) Click(keypad, key);
+            Assert.Equal("1911", Ui.Find<DemoText>(Open(typeof(AcceptStage)), "textName").Text);
+        }
+
+        // A space or a card reader's Return on the stages without keyboard input presses no button.
+        [Fact]
+        public void AKeyOnAcceptBagsSeatAndPrintingReportsNoStage()
+        {
+            foreach (Type type in new[] { typeof(AcceptStage), typeof(BagsStage), typeof(SeatStage), typeof(PrintingStage) })
+            {
+                reported.Clear();
+                Form stage = Open(type);
+                Ui.Key(Keys.Space);
+                Ui.Key(Keys.Return);
+                Assert.Equal(new[] { Main.Stages.Exit }, reported.ToArray());
+                Click(stage, "btnExit");
+            }
+        }
+
+        [Fact]
         public void KeypadTypesDeletesAndEntersOnlyWithDigits()
         {
             Form keypad = Open(typeof(KeypadStage));

@@ -51,7 +51,7 @@ namespace VelbeTec
         text.SetBaseSize(this.pictureItinerary.Width, this.pictureItinerary.Height);
         text.FontName = Program.g_local.NormalFont;
       }
-      this.textName.Text = Program.MSRUserName;
+      this.textName.Text = Program.g_traveller;
       this.textFlight1.Text = Program.g_local.GetLocalString("Flight Line 1");
       this.textFlight2.Text = Program.g_local.GetLocalString("Flight Line 2");
       // usflag writes the month first, ukflag the day first.
@@ -158,6 +158,8 @@ namespace VelbeTec
       this.pictureLogo.LockAspectRatio = true;
       this.pictureLogo.Name = "pictureLogo";
       this.pictureLogo.Size = new System.Drawing.Size(85, 108);
+      this.pictureLogo.TabIndex = 3;
+      this.pictureLogo.TabStop = false;
       // 
       // textTitle
       // 
@@ -166,6 +168,7 @@ namespace VelbeTec
       this.textTitle.Location = new System.Drawing.Point(92, 92);
       this.textTitle.Name = "textTitle";
       this.textTitle.Size = new System.Drawing.Size(621, 53);
+      this.textTitle.TabIndex = 1;
       this.textTitle.Text = "Is this your itinerary?";
       // 
       // pictureItinerary
@@ -179,6 +182,8 @@ namespace VelbeTec
       this.pictureItinerary.Location = new System.Drawing.Point(140, 160);
       this.pictureItinerary.Name = "pictureItinerary";
       this.pictureItinerary.Size = new System.Drawing.Size(520, 300);
+      this.pictureItinerary.TabIndex = 4;
+      this.pictureItinerary.TabStop = false;
       // 
       // textName
       // 
@@ -228,6 +233,7 @@ namespace VelbeTec
       this.btnReject.OverColor = System.Drawing.Color.SteelBlue;
       this.btnReject.PressedColor = System.Drawing.Color.Orange;
       this.btnReject.Size = new System.Drawing.Size(200, 86);
+      this.btnReject.TabIndex = 5;
       this.btnReject.Text = "Reject";
       this.btnReject.TextHeight = 0.6D;
       this.btnReject.TextWidth = 0.8D;
@@ -242,6 +248,7 @@ namespace VelbeTec
       this.btnAccept.OverColor = System.Drawing.Color.SteelBlue;
       this.btnAccept.PressedColor = System.Drawing.Color.Orange;
       this.btnAccept.Size = new System.Drawing.Size(200, 86);
+      this.btnAccept.TabIndex = 6;
       this.btnAccept.Text = "Accept";
       this.btnAccept.TextHeight = 0.6D;
       this.btnAccept.TextWidth = 0.8D;
@@ -257,6 +264,7 @@ namespace VelbeTec
       this.btnExit.OverColor = System.Drawing.Color.SteelBlue;
       this.btnExit.PressedColor = System.Drawing.Color.Orange;
       this.btnExit.Size = new System.Drawing.Size(104, 56);
+      this.btnExit.TabIndex = 7;
       this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
       // 
       // AcceptStage

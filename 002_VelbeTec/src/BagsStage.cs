@@ -148,6 +148,8 @@ namespace VelbeTec
       this.pictureLogo.LockAspectRatio = true;
       this.pictureLogo.Name = "pictureLogo";
       this.pictureLogo.Size = new System.Drawing.Size(85, 108);
+      this.pictureLogo.TabIndex = 3;
+      this.pictureLogo.TabStop = false;
       // 
       // textTitle
       // 
@@ -156,6 +158,7 @@ namespace VelbeTec
       this.textTitle.Location = new System.Drawing.Point(92, 92);
       this.textTitle.Name = "textTitle";
       this.textTitle.Size = new System.Drawing.Size(621, 53);
+      this.textTitle.TabIndex = 1;
       this.textTitle.Text = "How many bags are you checking?";
       // 
       // btnBags0
@@ -168,6 +171,7 @@ namespace VelbeTec
       this.btnBags0.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBags0.PressedColor = System.Drawing.Color.Orange;
       this.btnBags0.Size = new System.Drawing.Size(160, 160);
+      this.btnBags0.TabIndex = 4;
       this.btnBags0.Text = "No bags";
       this.btnBags0.TextHeight = 0.15D;
       this.btnBags0.TextOffsetY = 0.35D;
@@ -184,6 +188,7 @@ namespace VelbeTec
       this.btnBags1.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBags1.PressedColor = System.Drawing.Color.Orange;
       this.btnBags1.Size = new System.Drawing.Size(160, 160);
+      this.btnBags1.TabIndex = 5;
       this.btnBags1.Text = "One bag";
       this.btnBags1.TextHeight = 0.15D;
       this.btnBags1.TextOffsetY = 0.35D;
@@ -200,6 +205,7 @@ namespace VelbeTec
       this.btnBags2.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBags2.PressedColor = System.Drawing.Color.Orange;
       this.btnBags2.Size = new System.Drawing.Size(160, 160);
+      this.btnBags2.TabIndex = 6;
       this.btnBags2.Text = "Two bags";
       this.btnBags2.TextHeight = 0.15D;
       this.btnBags2.TextOffsetY = 0.35D;
@@ -216,6 +222,7 @@ namespace VelbeTec
       this.btnBags3.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBags3.PressedColor = System.Drawing.Color.Orange;
       this.btnBags3.Size = new System.Drawing.Size(160, 160);
+      this.btnBags3.TabIndex = 7;
       this.btnBags3.Text = "Three bags";
       this.btnBags3.TextHeight = 0.15D;
       this.btnBags3.TextOffsetY = 0.35D;
@@ -232,6 +239,7 @@ namespace VelbeTec
       this.btnBack.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBack.PressedColor = System.Drawing.Color.Orange;
       this.btnBack.Size = new System.Drawing.Size(154, 86);
+      this.btnBack.TabIndex = 8;
       this.btnBack.Text = "Back";
       this.btnBack.TextWidth = 0.75D;
       this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
@@ -246,6 +254,7 @@ namespace VelbeTec
       this.btnExit.OverColor = System.Drawing.Color.SteelBlue;
       this.btnExit.PressedColor = System.Drawing.Color.Orange;
       this.btnExit.Size = new System.Drawing.Size(104, 56);
+      this.btnExit.TabIndex = 9;
       this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
       // 
       // BagsStage

@@ -164,7 +164,7 @@ namespace VelbeTec {
       // FCUpgrade
       // 
       AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-      AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+      AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
       BackgroundImage = global::VelbeTec.Properties.Resources.FCUpgrade;
       BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
       ClientSize = new System.Drawing.Size(800, 600);

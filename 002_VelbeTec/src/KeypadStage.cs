@@ -95,6 +95,7 @@ namespace VelbeTec
     {
       // Nothing happens until at least one digit was typed.
       if (number.Length == 0) return;
+      Program.g_traveller = number;
       NextStage.Invoke(Main.Stages.Wait);
       InternalCloseForm();
     } // end of btnEnter_Click

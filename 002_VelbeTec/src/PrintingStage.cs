@@ -126,6 +126,8 @@ namespace VelbeTec
       this.pictureLogo.LockAspectRatio = true;
       this.pictureLogo.Name = "pictureLogo";
       this.pictureLogo.Size = new System.Drawing.Size(85, 108);
+      this.pictureLogo.TabIndex = 3;
+      this.pictureLogo.TabStop = false;
       // 
       // textTitle
       // 
@@ -134,6 +136,7 @@ namespace VelbeTec
       this.textTitle.Location = new System.Drawing.Point(92, 92);
       this.textTitle.Name = "textTitle";
       this.textTitle.Size = new System.Drawing.Size(621, 53);
+      this.textTitle.TabIndex = 1;
       this.textTitle.Text = "Printing your boarding pass...";
       // 
       // animPrinter
@@ -147,6 +150,8 @@ namespace VelbeTec
       this.animPrinter.Location = new System.Drawing.Point(220, 170);
       this.animPrinter.Name = "animPrinter";
       this.animPrinter.Size = new System.Drawing.Size(360, 360);
+      this.animPrinter.TabIndex = 4;
+      this.animPrinter.TabStop = false;
       this.animPrinter.TopImage = global::VelbeTec.Properties.Resources.UpperTray;
       // 
       // btnExit
@@ -159,6 +164,7 @@ namespace VelbeTec
       this.btnExit.OverColor = System.Drawing.Color.SteelBlue;
       this.btnExit.PressedColor = System.Drawing.Color.Orange;
       this.btnExit.Size = new System.Drawing.Size(104, 56);
+      this.btnExit.TabIndex = 6;
       this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
       // 
       // PrintingStage

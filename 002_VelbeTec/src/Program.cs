@@ -23,6 +23,7 @@ namespace VelbeTec
         public static Settings g_settings = new Settings();
         public static LocalSettings g_local = new LocalSettings();
         public static string g_currentLocalization;
+        public static string g_traveller = "";     // Who was identified: the swiped name or the reservation number typed
 
         public enum AnimationLevels
         {
@@ -201,6 +202,7 @@ namespace VelbeTec
                     // The second field comes first in the result, and the two are always joined by
                     // one space, even when both are empty.
                     msrUserName = surName + " " + fName;
+                    g_traveller = msrUserName;
 
                     return true;
                 }

@@ -131,9 +131,12 @@ namespace VelbeTec
 
     private void TimeoutTimerEventProcessor(Object myObject, EventArgs myEventArgs)
     {
-      // back to beginning
+      // back to beginning; a dialog on top, the upgrade, is closed first and the stage once
+      // the dialog's loop has ended
       NextStage.Invoke(Main.Stages.Start);
-      InternalCloseForm();
+      Form top = Application.OpenForms[Application.OpenForms.Count - 1];
+      if (top != this) top.Close();
+      BeginInvoke(new MethodInvoker(InternalCloseForm));
     } // end of TimeoutTimerEventProcessor
 
     /// <summary>
@@ -175,6 +178,8 @@ namespace VelbeTec
       this.pictureLogo.LockAspectRatio = true;
       this.pictureLogo.Name = "pictureLogo";
       this.pictureLogo.Size = new System.Drawing.Size(85, 108);
+      this.pictureLogo.TabIndex = 3;
+      this.pictureLogo.TabStop = false;
       // 
       // textTitle
       // 
@@ -183,6 +188,7 @@ namespace VelbeTec
       this.textTitle.Location = new System.Drawing.Point(92, 92);
       this.textTitle.Name = "textTitle";
       this.textTitle.Size = new System.Drawing.Size(621, 53);
+      this.textTitle.TabIndex = 1;
       this.textTitle.Text = "Choose your seat";
       // 
       // pictureSeatBack
@@ -192,6 +198,8 @@ namespace VelbeTec
       this.pictureSeatBack.Location = new System.Drawing.Point(220, 150);
       this.pictureSeatBack.Name = "pictureSeatBack";
       this.pictureSeatBack.Size = new System.Drawing.Size(360, 440);
+      this.pictureSeatBack.TabIndex = 4;
+      this.pictureSeatBack.TabStop = false;
       // 
       // seats
       // 
@@ -202,6 +210,7 @@ namespace VelbeTec
       this.seats.Name = "seats";
       this.seats.SelectedImage = global::VelbeTec.Properties.Resources.SelectedSeat;
       this.seats.Size = new System.Drawing.Size(320, 420);
+      this.seats.TabIndex = 5;
       // 
       // btnUp
       // 
@@ -211,6 +220,7 @@ namespace VelbeTec
       this.btnUp.OverColor = System.Drawing.Color.SteelBlue;
       this.btnUp.PressedColor = System.Drawing.Color.Orange;
       this.btnUp.Size = new System.Drawing.Size(100, 100);
+      this.btnUp.TabIndex = 6;
       this.btnUp.Click += new System.EventHandler(this.btnUp_Click);
       // 
       // btnDown
@@ -221,6 +231,7 @@ namespace VelbeTec
       this.btnDown.OverColor = System.Drawing.Color.SteelBlue;
       this.btnDown.PressedColor = System.Drawing.Color.Orange;
       this.btnDown.Size = new System.Drawing.Size(100, 100);
+      this.btnDown.TabIndex = 7;
       this.btnDown.Click += new System.EventHandler(this.btnDown_Click);
       // 
       // btnAccept
@@ -232,6 +243,7 @@ namespace VelbeTec
       this.btnAccept.OverColor = System.Drawing.Color.SteelBlue;
       this.btnAccept.PressedColor = System.Drawing.Color.Orange;
       this.btnAccept.Size = new System.Drawing.Size(164, 86);
+      this.btnAccept.TabIndex = 8;
       this.btnAccept.Text = "Accept";
       this.btnAccept.Click += new System.EventHandler(this.btnAccept_Click);
       // 
@@ -245,6 +257,7 @@ namespace VelbeTec
       this.btnBack.OverColor = System.Drawing.Color.SteelBlue;
       this.btnBack.PressedColor = System.Drawing.Color.Orange;
       this.btnBack.Size = new System.Drawing.Size(154, 86);
+      this.btnBack.TabIndex = 9;
       this.btnBack.Text = "Back";
       this.btnBack.TextWidth = 0.75D;
       this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
@@ -259,6 +272,7 @@ namespace VelbeTec
       this.btnExit.OverColor = System.Drawing.Color.SteelBlue;
       this.btnExit.PressedColor = System.Drawing.Color.Orange;
       this.btnExit.Size = new System.Drawing.Size(104, 56);
+      this.btnExit.TabIndex = 10;
       this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
       // 
       // SeatStage

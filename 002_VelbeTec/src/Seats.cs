@@ -526,10 +526,12 @@ namespace VelbeTec
 				ry -= FCFirstRow;
 				if (ry < 0.0)
 					ry = 0.0;
-				// Snap to the nearest row centre. The clamp above is needed because a tap up to
-				// half a seat above the first row would otherwise round to -1 and index outside
-				// the array.
+				// Snap to the nearest row centre. The clamps are needed because a tap up to half a
+				// seat above the first row or below the last would otherwise round to a row
+				// outside the array.
 				ry = Math.Round(ry / rowDiff);
+				if (ry > FCNumRows - 1)
+					ry = FCNumRows - 1;
 
 				// Search for X coordinate
 				for (idx = 0; idx < FCNumCols; idx++)
@@ -565,6 +567,8 @@ namespace VelbeTec
 				if (ry < 0.0)
 					ry = 0.0;
 				ry = Math.Round(ry / rowDiff);
+				if (ry > ECNumRows - 1)
+					ry = ECNumRows - 1;
 
 				// Search for X coordinate
 				for (idx = 0; idx < ECNumCols; idx++)
