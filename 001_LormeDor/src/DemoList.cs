@@ -292,8 +292,7 @@ namespace LormeDor
                 lineSize = e.Graphics.MeasureString(Items[0], Font);
                 NumLines = (int)(Height / lineSize.Height);
                 // Items added before NumLines was known scrolled by a row the height of the list.
-                if (ScrollOffset < -((Items.Count - NumLines) * (Height / NumLines)))
-                    ScrollOffset = Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines)));
+                ScrollOffset = Math.Max(ScrollOffset, Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines))));
             }
 
             // Rows are drawn downward from ScrollOffset. Rows outside the control are still drawn
