@@ -441,6 +441,16 @@ namespace Tests
                 Assert.Equal(0, list.GetSelection());
                 Ui.Up(list, 5, -20);
             }
+            using (Form form = ListForm())
+            {
+                DemoList list = List(form, 3);
+                Ui.Down(list, 5, 5);
+                Ui.Move(list, 5, -20);
+                Ui.Pump(500);
+                Assert.Equal(0, Ui.Field<int>(list, "ScrollOffset"));
+                Assert.Equal(0, list.GetSelection());
+                Ui.Up(list, 5, -20);
+            }
         }
 
         // L6

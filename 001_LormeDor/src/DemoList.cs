@@ -379,9 +379,10 @@ namespace LormeDor
         protected void ScrollTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Each tick moves 10 px. Past either limit the list snaps to that end through
-            // ScrollToTop or ScrollToBottom and the timer stops.
+            // ScrollToTop or ScrollToBottom and the timer stops; a list that is not full has
+            // both limits at 0.
             int newScrollOffset = ScrollOffset + autoscrollDir * 10;
-            if (newScrollOffset < -((Items.Count - NumLines) * (Height / NumLines)))
+            if (newScrollOffset < Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines))))
             {
                 ScrollToBottom();
                 autoscrollDir = 0;
