@@ -33,6 +33,17 @@ namespace LormeDor
         /// Pixel offset of the first row: 0 at the top, negative when scrolled down.
         /// </summary>
         protected int ScrollOffset = 0;
+        /// <summary>
+        /// ScrollOffset that puts the last item on the bottom row; 0 when the items do not fill
+        /// the list.
+        /// </summary>
+        protected int BottomOffset
+        {
+            get
+            {
+                return Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines)));
+            }
+        }
         protected string fontName = "Arial";
         /// <summary>
         /// Drag autoscroll direction: 1 toward the first item, -1 toward the last, 0 stopped. Each
@@ -222,10 +233,7 @@ namespace LormeDor
 
         public void ScrollToBottom()
         {
-            if (Items.Count > NumLines) // Can only scroll if more items than lines to display.
-                ScrollOffset = -((Items.Count - NumLines) * (Height / NumLines));
-            else
-                ScrollOffset = 0;
+            ScrollOffset = BottomOffset;
             if (Items.Count > 0)
                 Selected = Items.Count - 1;
             else
@@ -292,7 +300,7 @@ namespace LormeDor
                 lineSize = e.Graphics.MeasureString(Items[0], Font);
                 NumLines = (int)(Height / lineSize.Height);
                 // Items added before NumLines was known scrolled by a row the height of the list.
-                ScrollOffset = Math.Max(ScrollOffset, Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines))));
+                ScrollOffset = Math.Max(ScrollOffset, BottomOffset);
             }
 
             // Rows are drawn downward from ScrollOffset. Rows outside the control are still drawn
@@ -382,7 +390,7 @@ namespace LormeDor
             // ScrollToTop or ScrollToBottom and the timer stops; a list that is not full has
             // both limits at 0.
             int newScrollOffset = ScrollOffset + autoscrollDir * 10;
-            if (newScrollOffset < Math.Min(0, -((Items.Count - NumLines) * (Height / NumLines))))
+            if (newScrollOffset < BottomOffset)
             {
                 ScrollToBottom();
                 autoscrollDir = 0;
