@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using LormeDor;
 using Xunit;
@@ -103,12 +104,15 @@ namespace Tests
             using (Show(800, 600, button))
             {
                 List<eButtonState> seen = new List<eButtonState>();
+                int heldThread = 0;
                 button.DemoButtonStateEcho += (s, e) => { lock (seen) seen.Add(e.ButtonState); };
+                button.DemoButtonStateEcho += (s, e) => { if (e.ButtonState == eButtonState.Held) heldThread = Thread.CurrentThread.ManagedThreadId; };
                 Ui.Down(button, 50, 50);
                 Assert.Equal(eButtonState.Pressed, button.ButtonState);
                 Assert.Same(button.PressedImage, button.Image);
                 Ui.Pump(800);
                 Assert.Equal(eButtonState.Held, button.ButtonState);
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, heldThread);
                 Ui.Up(button, 50, 50);
                 Assert.Equal(new[] { eButtonState.Pressed, eButtonState.Held, eButtonState.Normal }, seen.ToArray());
                 Assert.Same(button.NormalImage, button.Image);
@@ -265,6 +269,7 @@ namespace Tests
         public void TextScalesWithParentAndShrinksToWidth()
         {
             DemoText text = new DemoText();
+            text.TextHeight = 0.75;
             text.Bounds = new Rectangle(100, 50, 200, 40);
             text.Text = "A line much too long for the label";
             using (Form form = Show(800, 600, text))
@@ -362,6 +367,11 @@ namespace Tests
                 Assert.Equal(-1, list.GetSelection());
                 Assert.True(painted > 0);
                 list.AddItem("Fifth line");
+                list.AddItem("Sixth line");
+                list.AddItem("Seventh line");
+                list.SetSelection(1);
+                list.RemoveItem(0);
+                Assert.Equal(0, list.GetSelection());
                 list.ClearItems();
                 Assert.Equal(-1, list.GetSelection());
                 Assert.Equal(-1, seen[seen.Count - 1]);
@@ -431,6 +441,8 @@ namespace Tests
             using (Form form = ListForm())
             {
                 DemoList list = List(form, 12);
+                List<int> threads = new List<int>();
+                list.DemoListStateEcho += (s, e) => { lock (threads) threads.Add(Thread.CurrentThread.ManagedThreadId); };
                 Ui.Down(list, 5, 5);
                 Ui.Move(list, 5, -20);
                 Ui.Pump(200);
@@ -439,6 +451,7 @@ namespace Tests
                 Ui.Pump(2000);
                 Assert.Equal(0, Ui.Field<int>(list, "ScrollOffset"));
                 Assert.Equal(0, list.GetSelection());
+                Assert.All(threads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
                 Ui.Up(list, 5, -20);
             }
             using (Form form = ListForm())

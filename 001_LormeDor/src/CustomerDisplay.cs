@@ -65,6 +65,7 @@ namespace LormeDor
         }
         public void Close()
         {
+            if (Port == null) return;
             Port.Close();
             Port.Dispose();
             Port = null;

@@ -32,6 +32,8 @@ namespace LormeDor
         public DemoButton()
         {
             heldTimer.Interval = 500;
+            // The hold fires on the UI thread, like the other state changes.
+            heldTimer.SynchronizingObject = this;
             heldTimer.Elapsed += new ElapsedEventHandler(HeldTimer_Elapsed);
         }
         public void ShowCursor( bool show )
@@ -59,6 +61,7 @@ namespace LormeDor
                 {
                     if (normalImageSet) Image = normalImage;
                     buttonState = eButtonState.Normal;
+                    heldTimer.Enabled = false;
 
                     if( showCursor ) this.Cursor = System.Windows.Forms.Cursors.Default;
                     this.Invalidate();
@@ -151,6 +154,7 @@ namespace LormeDor
         {
             if (!this.Enabled)
             {
+                heldTimer.Enabled = false;
                 if (buttonState != eButtonState.Disabled)
                 {
                     if (disabledImageSet) Image = disabledImage;

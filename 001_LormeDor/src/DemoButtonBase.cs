@@ -332,11 +332,11 @@ namespace LormeDor
                 multiLine = value;
                 if (value)
                 {
-                    Font = new Font(fontName, (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
+                    Font = new Font(fontName, fontSize > 0.0f ? (float)fontSize : (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
                 }
                 else
                 {
-                    Font = new Font(fontName, (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
+                    Font = new Font(fontName, fontSize > 0.0f ? (float)fontSize : (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
                 }
             }
         }
@@ -361,7 +361,8 @@ namespace LormeDor
                     TextHeight = 2.0;
                 // The pixel size is Height times the fraction: a 40px button at 0.75 gives a 30px
                 // font. Values outside (0, 2] are clamped to 0.1 or 2.0 through the setter itself.
-                Font = new Font(fontName, (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
+                // A fixed FontSize is kept.
+                Font = new Font(fontName, fontSize > 0.0f ? (float)fontSize : (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
             }
         }
 
@@ -603,6 +604,7 @@ namespace LormeDor
                     graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), overImage.Size), new Rectangle(new Point(0, 0), overImage.Size), GraphicsUnit.Pixel);
                     graphics.Save();
                     graphics.Dispose();
+                    parentsBackgroundImage.Dispose();
                 }
                 if (disabledImage != null)
                 {
@@ -615,6 +617,7 @@ namespace LormeDor
                     graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), disabledImage.Size), new Rectangle(new Point(0, 0), disabledImage.Size), GraphicsUnit.Pixel);
                     graphics.Save();
                     graphics.Dispose();
+                    parentsBackgroundImage.Dispose();
                 }
                 if (pressedImage != null)
                 {
@@ -627,6 +630,7 @@ namespace LormeDor
                     graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), pressedImage.Size), new Rectangle(new Point(0, 0), pressedImage.Size), GraphicsUnit.Pixel);
                     graphics.Save();
                     graphics.Dispose();
+                    parentsBackgroundImage.Dispose();
                 }
                 if (normalImage != null)
                 {
@@ -641,10 +645,12 @@ namespace LormeDor
 
                     graphics.Save();
                     graphics.Dispose();
+                    parentsBackgroundImage.Dispose();
                 }
             }
 
             // this is used for all buttons
+            if (backgroundImage != null) backgroundImage.Dispose();
             backgroundImage = new Bitmap(Size.Width, Size.Height);
 
             if (backgroundImage != null && Parent.BackgroundImage != null)
@@ -657,6 +663,7 @@ namespace LormeDor
                 graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), backgroundImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
                 graphics.Save();
                 graphics.Dispose();
+                parentsBackgroundImage.Dispose();
             }
 
             // The font is fitted once here, against the final size, so the first paint starts with
@@ -740,6 +747,7 @@ namespace LormeDor
         //
         private void CreateClickRegion()
         {
+            if (clickRegionEnabled) DestroyClickRegion();
             pathData = new GraphicsPath();
             // Winding fill counts the overlapping parts of a self-intersecting polygon as inside
             // rather than leaving holes.
@@ -825,7 +833,10 @@ namespace LormeDor
                 int linesFilled;
                 sf = e.Graphics.MeasureString(Text, Font, new SizeF((float)(Width * TextWidth), (float)(Height * TextHeight)), sft, out charactersFitted, out linesFilled);
                 if (fontSize > 0)
+                {
+                    sft.Dispose();
                     return sf;
+                }
                 // Shrinks the font to three quarters per pass until every character fits the box
                 // of Width*TextWidth by Height*TextHeight. For example 40px, then 30px, then
                 // 22.5px. Empty text fits at once, and a fixed FontSize returned before this loop.
@@ -838,6 +849,7 @@ namespace LormeDor
                 // Pads the measured height by 15%, truncated to a whole number, for example 100
                 // becomes 115, so the last line is not clipped when drawn.
                 sf.Height += (int)(sf.Height * 0.15);
+                sft.Dispose();
             }
             else
             {
@@ -868,7 +880,8 @@ namespace LormeDor
                 {
                     // One extra pixel in each direction makes the drawing reach the right and
                     // bottom edges.
-                    e.Graphics.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Width + 1, Height + 1));
+                    using (SolidBrush backBrush = new SolidBrush(BackColor))
+                        e.Graphics.FillRectangle(backBrush, new Rectangle(0, 0, Width + 1, Height + 1));
                 }
                 else
                 {
@@ -887,8 +900,10 @@ namespace LormeDor
             {
                 // With neither an image nor a background, a filled and outlined rectangle keeps
                 // the button visible.
-                e.Graphics.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Size.Width + 1, Size.Height + 1));
-                e.Graphics.DrawRectangle(new Pen(new SolidBrush(ForeColor), 2), new Rectangle(0, 0, Size.Width + 1, Size.Height + 1));
+                using (SolidBrush backBrush = new SolidBrush(BackColor))
+                    e.Graphics.FillRectangle(backBrush, new Rectangle(0, 0, Size.Width + 1, Size.Height + 1));
+                using (Pen pen = new Pen(ForeColor, 2))
+                    e.Graphics.DrawRectangle(pen, new Rectangle(0, 0, Size.Width + 1, Size.Height + 1));
             }
             if (Text.Length > 0)
             {
@@ -962,11 +977,13 @@ namespace LormeDor
                     sft.FormatFlags = StringFormatFlags.FitBlackBox;
 
                     e.Graphics.DrawString(Text, Font, brush, rect, sft);
+                    sft.Dispose();
                 }
                 else
                 {
                     e.Graphics.DrawString(Text, Font, brush, rect);
                 }
+                brush.Dispose();
             }
         }
 

@@ -73,6 +73,7 @@ namespace LormeDor
                 textBrush.Dispose();
             if (selectedBrush != null)
                 selectedBrush.Dispose();
+            scrollTimer.Dispose();
             base.Dispose(disposing);
         }
 
@@ -137,6 +138,8 @@ namespace LormeDor
             selectedBrush = new SolidBrush(Color.Green);
 
             scrollTimer.Interval = 50;
+            // Ticks run on the UI thread, where the list scrolls, repaints and raises its event.
+            scrollTimer.SynchronizingObject = this;
             scrollTimer.Elapsed += new ElapsedEventHandler(ScrollTimer_Elapsed);
 
             baseSize = Parent.Size;
@@ -174,8 +177,11 @@ namespace LormeDor
             if (!(index < Items.Count))  // index never less than 0!
                 return;
             Items.RemoveAt(index);
-            // The selection is clamped to the last remaining item. The event fires and the
-            // control repaints in every branch, through ScrollToBottom in the middle one.
+            // The selection stays on its item when a line before it goes, and is clamped to the
+            // last remaining item. The event fires and the control repaints in every branch,
+            // through ScrollToBottom in the middle one.
+            if (index < Selected)
+                Selected--;
             if (Items.Count == 0 )
             {
                 Selected = -1;

@@ -86,14 +86,16 @@ namespace LormeDor
 			{
 				// Values are clamped to 0.1..2.0. Out-of-range input is reassigned through the
 				// property, so the clamped value takes the normal path. The font is in pixels as a
-				// fraction of the control height: Height 40 at 0.75 gives a 30 px font.
+				// fraction of the control height: Height 40 at 0.75 gives a 30 px font. A control with
+				// no height yet keeps its font until it is laid out.
 				if( value > 0 && value <= 2.0 )
 					this.textHeight = value;
 				else if( value <= 0 )
 					TextHeight = 0.1;
 				else if( value > 2.0 )
 					TextHeight = 2.0;
-				this.Font = new Font( fontName, (float)(this.Height*TextHeight), Font.Style, GraphicsUnit.Pixel );
+				if (Height > 0)
+					this.Font = new Font( fontName, (float)(this.Height*TextHeight), Font.Style, GraphicsUnit.Pixel );
             }
 			get
 			{
@@ -197,6 +199,7 @@ namespace LormeDor
 						break;
 					}
 				}
+				sFormat.Dispose();
 			}
 			else // only one line, shrink to fit the width
 			{
@@ -288,6 +291,8 @@ namespace LormeDor
 			{				
 				// Disabled text uses a third of each fore colour channel, so 255,255,255 draws as
 				// 85,85,85.
+				if( drawBrush != null )
+					drawBrush.Dispose();
 				if( Enabled )
 					drawBrush = new SolidBrush( ForeColor );
 				else
@@ -297,6 +302,7 @@ namespace LormeDor
 					StringFormat sFormat = new StringFormat();
 					sFormat.FormatFlags = StringFormatFlags.NoClip;										
 					e.Graphics.DrawString( Text, Font, drawBrush, this.fontRect, sFormat );
+					sFormat.Dispose();
 				}
 				else
 				{
