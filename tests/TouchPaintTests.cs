@@ -23,14 +23,15 @@ namespace Tests
             Ui.Pump(50);
         }
 
-        // Sets Program's options as Program.Main does for the given arguments and shows Main full-screen.
-        void Start(bool noExit = false)
+        // Sets Program's options as Program.Main does for the given arguments and shows Main full-screen,
+        // on the first screen or on the given screen rectangle.
+        void Start(bool noExit = false, Rectangle screen = default(Rectangle))
         {
             Type program = typeof(Main).Assembly.GetType("TouchPaint.Program");
             program.GetField("g_noExit").SetValue(null, noExit);
             program.GetField("g_showCursor").SetValue(null, false);
             program.GetField("g_monitor").SetValue(null, 0);
-            program.GetField("g_rScreen").SetValue(null, Screen.AllScreens[0].Bounds);
+            program.GetField("g_rScreen").SetValue(null, screen.IsEmpty ? Screen.AllScreens[0].Bounds : screen);
             main = new Main();
             main.Show();
             Ui.Pump(300);
@@ -205,6 +206,17 @@ namespace Tests
             PickBlue();
             Drag("ctrlPaintSurface", 300, 300);
             Assert.Equal(Color.Blue.ToArgb(), At(300, 300).ToArgb());
+        }
+
+        [Fact]
+        public void T6_ColourPickReachesTheSurfaceOnAn800x600Screen()
+        {
+            // The form already has the screen's size when it starts; blue lies at 195 of the 281 wide control.
+            Start(screen: new Rectangle(0, 0, 800, 600));
+            Drag("ctrlToolColor", 195, 50);
+            Drag("ctrlPaintSurface", 300, 300);
+            Assert.Equal(Color.Blue.ToArgb(), At(300, 300).ToArgb());
+            Assert.True(Ui.Field<int>(C("ctrlToolColor"), "cursorSize") > 0);
         }
 
         [Fact]

@@ -116,6 +116,8 @@ namespace TouchPaint
 			this.Location = new Point(Program.g_rScreen.X, Program.g_rScreen.Y);
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 			this.Size = new System.Drawing.Size(Program.g_rScreen.Width, Program.g_rScreen.Height);
+			// On a screen of the designer's 800x600 no size change follows, so the sizing runs here.
+			Main_ClientSizeChanged(this, EventArgs.Empty);
 			if (!Program.g_showCursor)
 				Cursor = new System.Windows.Forms.Cursor("NULL.CUR");
 			// This call is synchronous, so construction waits until the sound has played.
@@ -381,9 +383,9 @@ namespace TouchPaint
 
 		private void Main_ClientSizeChanged(object sender, System.EventArgs e)
 		{
-			// Sizing waits until the form has grown to the full screen rectangle. Earlier size
-			// changes, such as the designer's 800x600 client size, are skipped, and notInitted
-			// makes this block run only once.
+			// Sizing waits until the form has grown to the full screen rectangle, or runs from the
+			// constructor when it already has. Earlier size changes, such as the designer's 800x600
+			// client size, are skipped, and notInitted makes this block run only once.
 			if (notInitted && this.Size.Width == Program.g_rScreen.Width && this.Size.Height == Program.g_rScreen.Height) { 
 				notInitted = false;
 				if (this.ctrlToolWidth != null) this.ctrlToolWidth.SetFinalSize();

@@ -110,17 +110,17 @@ namespace TouchPaint
                 if (height == 0) height = 2;
                 this.Size = new Size(width, height);
 
-                // The cursor is a sixth of the height. For a 400x120 control the palette rectangle
-                // below is (10,8,386,111), and CalcColor uses its Width and Height as the largest
-                // X and Y, which keeps sampled pixels inside the bitmap.
-                this.cursorSize = this.Size.Height / 6;
-
-                //caculate the rectangle pos of pallete
-                palleteRect = new Rectangle(this.Size.Width/40,this.Size.Height/15, this.Size.Width - this.Size.Width / 28, this.Size.Height - this.Size.Height / 13);
-
                 // Later calls scale relative to this parent size.
                 baseSize = this.Parent.Size;
             }
+
+            // The cursor is a sixth of the height, at any parent size. For a 400x120 control the
+            // palette rectangle below is (10,8,386,111), and CalcColor uses its Width and Height as
+            // the largest X and Y, which keeps sampled pixels inside the bitmap.
+            this.cursorSize = this.Size.Height / 6;
+
+            //caculate the rectangle pos of pallete
+            palleteRect = new Rectangle(this.Size.Width/40,this.Size.Height/15, this.Size.Width - this.Size.Width / 28, this.Size.Height - this.Size.Height / 13);
 
             
             //get background image of the control
