@@ -37,6 +37,10 @@ namespace TouchPaint
 				 g_monitor = 3;
 			}
 
+			// These must run before the first window is created, the message box below included.
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+
 			//
 			// Bounce back to default primary display if they requested a display
 			// index that is out of bounds
@@ -65,10 +69,6 @@ namespace TouchPaint
 			// Bounds are in virtual-screen coordinates, so a secondary display can have a negative
 			// origin.
 			g_rScreen = Screen.AllScreens[g_monitor].Bounds;
-
-			// These must run before the first form is created.
-			Application.EnableVisualStyles();
-			Application.SetCompatibleTextRenderingDefault(false);
 
 			// Exceptions raised before this point are not caught here.
 			try
