@@ -177,8 +177,9 @@ namespace TouchPaint
         {
 
             Bitmap toolShape;
+            Bitmap resource;
 
-            // PAINT_BRUSH shares the default branch, so every tool value assigns toolShape.
+            // PAINT_BRUSH shares the default branch, so every tool value assigns resource.
             switch (tool)
             {
                 case Main.PaintTools.PAINT_BRUSH:
@@ -186,15 +187,13 @@ namespace TouchPaint
                     switch (brush)
                     {
                         case Main.BrushTools.BRUSH_SOLID:
-                            // The tint is written into this new Bitmap, not into the resource
-                            // image. Bitmap(Image) gives a 32bpp ARGB bitmap, one int per pixel.
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeSolid);
+                            resource = Properties.Resources.BrushShapeSolid;
                             break;
                         case Main.BrushTools.BRUSH_FEATHERED:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeFeathered);
+                            resource = Properties.Resources.BrushShapeFeathered;
                             break;
                         default:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeSolid);
+                            resource = Properties.Resources.BrushShapeSolid;
                             break;
                     }
 
@@ -203,16 +202,16 @@ namespace TouchPaint
                     switch (stipple)
                     {
                         case Main.StippleTools.STIPPLE_1:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeStippled);
+                            resource = Properties.Resources.BrushShapeStippled;
                             break;
                         case Main.StippleTools.STIPPLE_2:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeStippled2);
+                            resource = Properties.Resources.BrushShapeStippled2;
                             break;
                         case Main.StippleTools.STIPPLE_3:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeStippled3);
+                            resource = Properties.Resources.BrushShapeStippled3;
                             break;
                         default:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeStippled);
+                            resource = Properties.Resources.BrushShapeStippled;
                             break;
                     }
 
@@ -221,16 +220,16 @@ namespace TouchPaint
                     switch (shape)
                     {
                         case Main.ShapeTools.SHAPE_CIRCLE:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeCircles);
+                            resource = Properties.Resources.BrushShapeCircles;
                             break;
                         case Main.ShapeTools.SHAPE_HEART:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeHearts);
+                            resource = Properties.Resources.BrushShapeHearts;
                             break;
                         case Main.ShapeTools.SHAPE_PAW:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapePaws);
+                            resource = Properties.Resources.BrushShapePaws;
                             break;
                         default:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeCircles);
+                            resource = Properties.Resources.BrushShapeCircles;
                             break;
                     }
 
@@ -240,27 +239,31 @@ namespace TouchPaint
                     {
 
                         case Main.CaligraphyTools.CALIGRAPHY_1:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeCaligraphy);
+                            resource = Properties.Resources.BrushShapeCaligraphy;
                             break;
                         case Main.CaligraphyTools.CALIGRAPHY_2:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeCaligraphy2);
+                            resource = Properties.Resources.BrushShapeCaligraphy2;
                             break;
                         default:
-                            toolShape = new Bitmap(Properties.Resources.BrushShapeCaligraphy);
+                            resource = Properties.Resources.BrushShapeCaligraphy;
                             break;
                     }
 
                     break;
                 case Main.PaintTools.ERASER:
-                    toolShape = new Bitmap(Properties.Resources.BrushShapeSolid);
+                    resource = Properties.Resources.BrushShapeSolid;
                     break;
 
                 case Main.PaintTools.PAINT_FILL:
-                    toolShape = new Bitmap(Properties.Resources.PaintCanShape);
+                    resource = Properties.Resources.PaintCanShape;
                     break;
             }
 
-
+            // The tint is written into this new Bitmap, not into the resource image, a fresh copy
+            // from the resources that is released here. Bitmap(Image) gives a 32bpp ARGB bitmap,
+            // one int per pixel.
+            toolShape = new Bitmap(resource);
+            resource.Dispose();
             
             int hex;
             
@@ -300,6 +303,7 @@ namespace TouchPaint
                 e.Graphics.DrawImage(toolShape, Width / 2 - 50, Height / 2 - 50, 100, 100);
             else
                 e.Graphics.DrawImage(toolShape, Width / 2 - toolSize / 2, Height / 2 - toolSize / 2, toolSize, toolSize);
+            toolShape.Dispose();
         }
 		
 
