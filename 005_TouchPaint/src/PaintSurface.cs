@@ -147,6 +147,15 @@ namespace TouchPaint
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                // The eraser's bitmap is still locked (see RebuildBrush).
+                if (toolCursor != null && tool == Main.PaintTools.ERASER)
+                    toolCursor.UnlockBits(eraserData);
+                if (toolCursor != null) toolCursor.Dispose();
+                if (surface != null) surface.Dispose();
+                if (backgroundImage != null) backgroundImage.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -381,6 +390,15 @@ namespace TouchPaint
         {
             set
             {
+                if (tool == Main.PaintTools.ERASER)
+                {
+                    if (toolCursor != null)
+                    {
+                        toolCursor.UnlockBits(eraserData);
+                        toolCursor.Dispose();
+                        toolCursor = null;
+                    }
+                }
                 // Alpha is forced to 0 because RebuildBrush ORs this value into every brush pixel.
                 // A nonzero alpha would raise the alpha of every pixel, and at 255 the whole brush
                 // square would paint. FloodFill builds its own opaque colour from the RGB.
@@ -396,6 +414,15 @@ namespace TouchPaint
         {
             set
             {
+                if (tool == Main.PaintTools.ERASER)
+                {
+                    if (toolCursor != null)
+                    {
+                        toolCursor.UnlockBits(eraserData);
+                        toolCursor.Dispose();
+                        toolCursor = null;
+                    }
+                }
                 // toolSize is both the brush bitmap's width and height and the centring offset. It
                 // must be positive, since a Bitmap of size 0 cannot be created.
                 this.toolSize = value;
@@ -627,6 +654,10 @@ namespace TouchPaint
             if (tool == Main.PaintTools.PAINT_FILL)
                 return;
 
+            // The previous brush is released here; the setters release a locked eraser first.
+            if (toolCursor != null)
+                toolCursor.Dispose();
+
             // Create an Image of the Brush Type
             switch (this.tool)
             {
@@ -701,6 +732,7 @@ namespace TouchPaint
                 g.Save();
                 g.Dispose();
 
+                toolCursor.Dispose();
                 toolCursor = newtoolCursor;
 
                 // Convert the new toolCursor into 32 bit ARGB Pixel Format for later use
@@ -751,6 +783,7 @@ namespace TouchPaint
                 g.Save();
                 g.Dispose();
 
+                toolCursor.Dispose();
                 toolCursor = newtoolCursor;
             }
         }
@@ -784,8 +817,7 @@ namespace TouchPaint
 
             if (invertedY >= (surface.Height))
             {
-                cutOffRow = 0;
-                invertedY = surface.Height - 1;
+                invertedY = surface.Height;
             }
 
             // Full-width rows from the top down to the band's end are locked, since libgdiplus also
