@@ -81,6 +81,12 @@ namespace TouchPaint
         //override dispose method
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                if (this.backgroundImage != null) this.backgroundImage.Dispose();
+                if (this.Palette != null) this.Palette.Dispose();
+                if (this.cursorImage != null) this.cursorImage.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -123,12 +129,12 @@ namespace TouchPaint
             palleteRect = new Rectangle(this.Size.Width/40,this.Size.Height/15, this.Size.Width - this.Size.Width / 28, this.Size.Height - this.Size.Height / 13);
 
             
-            //get background image of the control
+            //get background image of the control, releasing the one of an earlier call
+            if (this.backgroundImage != null) this.backgroundImage.Dispose();
             this.backgroundImage = new Bitmap(this.Size.Width,this.Size.Height);
 
             if (this.backgroundImage != null)
             {
-                Image oldMapImg = (Image)this.backgroundImage.Clone();
                     Graphics g = Graphics.FromImage(this.backgroundImage);
 
                     Size tmpSize = Parent.BackgroundImage.Size;
@@ -145,6 +151,7 @@ namespace TouchPaint
                 
                 // CalcColor samples this copy. The initial color below is taken at bottom center,
                 // clamped into the palette.
+                if (this.Palette != null) this.Palette.Dispose();
                 this.Palette = new Bitmap(this.backgroundImage);
             }
             
