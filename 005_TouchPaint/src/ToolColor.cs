@@ -135,6 +135,7 @@ namespace TouchPaint
 
             if (this.backgroundImage != null)
             {
+                Image oldMapImg = (Image)this.backgroundImage.Clone();
                     Graphics g = Graphics.FromImage(this.backgroundImage);
 
                     Size tmpSize = Parent.BackgroundImage.Size;
@@ -148,6 +149,7 @@ namespace TouchPaint
                     g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), this.backgroundImage.Size), new Rectangle(pos, size), GraphicsUnit.Pixel);
                     g.Save();
                     g.Dispose();
+                    oldMapImg.Dispose();
                 
                 // CalcColor samples this copy. The initial color below is taken at bottom center,
                 // clamped into the palette.
