@@ -104,6 +104,17 @@ namespace Tests
             Assert.False(main.Visible);
         }
 
+        // A stage that reports None ends the run as Exit does, instead of spinning with no stage shown.
+        [Fact]
+        public void MainEndsWhenTheNextStageIsNone()
+        {
+            Main main = new Main();
+            typeof(Main).GetField("nextStage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, Main.Stages.None);
+            main.Show();
+            Ui.Pump();
+            Assert.False(main.Visible);
+        }
+
         [Fact]
         public void TimeoutOptionClosesTheStageAndTheProgramAfterTwoMinutes()
         {
@@ -207,6 +218,27 @@ namespace Tests
                 Ui.Pump(300);
                 Assert.Equal(Main.Stages.Start, Last);
                 Assert.False(stage.Visible);
+            }
+        }
+
+        // A stage closed from outside its own buttons, as by the system's close key, reports nothing more when its timer would run out.
+        [Fact]
+        public void AStageClosedFromOutsideStopsItsTimer()
+        {
+            var cases = new object[][] {
+                new object[] { typeof(IdentifyStage), "TimeoutTimer" }, new object[] { typeof(SwipeStage), "TimeoutTimer" },
+                new object[] { typeof(KeypadStage), "TimeoutTimer" }, new object[] { typeof(AcceptStage), "TimeoutTimer" },
+                new object[] { typeof(TryAgainStage), "TimeoutTimer" }, new object[] { typeof(BagsStage), "TimeoutTimer" },
+                new object[] { typeof(SeatStage), "TimeoutTimer" }, new object[] { typeof(PrintingStage), "PrintTimer" },
+                new object[] { typeof(ThankYouStage), "ThankYouTimer" } };
+            foreach (object[] c in cases)
+            {
+                reported.Clear();
+                Form stage = Open((Type)c[0]);
+                Hurry((Type)c[0], (string)c[1]);
+                stage.Close();
+                Ui.Pump(300);
+                Assert.Equal(new[] { Main.Stages.Exit }, reported.ToArray());
             }
         }
 

@@ -14,7 +14,7 @@ namespace VelbeTec
 	{
     /// <summary>
     /// Static and shared by every IdentifyStage. The handler added in the constructor is removed
-    /// only in InternalCloseForm.
+    /// when the form closes.
     /// </summary>
     private static System.Windows.Forms.Timer TimeoutTimer = new System.Windows.Forms.Timer();
 
@@ -289,6 +289,14 @@ namespace VelbeTec
       this.Close();
     } // end of InternalCloseForm
 
+    // A close by any other path, such as the system's close key, stops the timer too.
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      TimeoutTimer.Stop();
+      TimeoutTimer.Tick -= new EventHandler(TimeoutTimerEventProcessor);
+      base.OnFormClosed(e);
+    } // end of OnFormClosed
+
     /// <summary>
     /// Both large buttons end on the same font size: the smaller fitted size times 0.98. For
     /// example, 30.5 and 27.4 give 26.9 for both.
@@ -308,8 +316,8 @@ namespace VelbeTec
         }
         else
         {
-          this.btnSwipe.FontSize = this.btnSwipe.Font.Size * 0.98;
           this.btnResNumber.FontSize = this.btnSwipe.Font.Size * 0.98;
+          this.btnSwipe.FontSize = this.btnSwipe.Font.Size * 0.98;
         }
         
         this.btnBack.SetFinalSize();

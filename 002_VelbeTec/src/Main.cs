@@ -150,12 +150,12 @@ namespace VelbeTec
         {
             // show stages and dialogs as needed.  Each stage will provide us with the
             // next stage so we can continue with the correct one.  All will provide a
-            // 'Exit' stage to quit the main window and this app.
+            // 'Exit' stage to quit the main window and this app; None quits as well.
             Form stage = null;
             // Every stage runs as a modal dialog inside Load, so each pass blocks until that stage
             // closes. A stage must report its successor through the delegate before closing;
             // otherwise nextStage keeps its value and the same stage is built and shown again.
-            while( nextStage != Stages.Exit )
+            while( nextStage != Stages.Exit && nextStage != Stages.None )
             {
                 // keep resetting our timeout while we are doing stages
                 ResetTimeout();
@@ -241,6 +241,8 @@ namespace VelbeTec
                 if( stage != null )
                     stage.ShowDialog();
             }
+            if( stage != null )
+                stage.Dispose();
 
             // all done; the form closes once Load has returned
             BeginInvoke( new MethodInvoker( Close ) );

@@ -14,7 +14,7 @@ namespace VelbeTec
   {
     /// <summary>
     /// Static, so one timer serves every PrintingStage. Each constructor adds a Tick handler, and
-    /// only InternalCloseForm removes it.
+    /// closing the form removes it.
     /// </summary>
     private static System.Windows.Forms.Timer PrintTimer = new System.Windows.Forms.Timer();
 
@@ -69,6 +69,14 @@ namespace VelbeTec
       this.animPrinter.StopAnimation();
       this.Close();
     } // end of InternalCloseForm
+
+    // A close by any other path, such as the system's close key, stops the timer too.
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      PrintTimer.Stop();
+      PrintTimer.Tick -= new EventHandler(PrintTimerEventProcessor);
+      base.OnFormClosed(e);
+    } // end of OnFormClosed
 
     private void Start_ClientSizeChanged(object sender, EventArgs e)
     {

@@ -76,6 +76,14 @@ namespace VelbeTec
       this.Close();
     } // end of InternalCloseForm
 
+    // A close by any other path, such as the system's close key, stops the timer too.
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      TimeoutTimer.Stop();
+      TimeoutTimer.Tick -= new EventHandler(TimeoutTimerEventProcessor);
+      base.OnFormClosed(e);
+    } // end of OnFormClosed
+
     private void Start_ClientSizeChanged(object sender, EventArgs e)
     {
       if (Size.Width == Program.g_rScreen.Width &&

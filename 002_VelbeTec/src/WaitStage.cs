@@ -15,8 +15,8 @@ namespace VelbeTec
   public class WaitStage : Form
   {
     /// <summary>
-    /// Static, so one timer serves every WaitStage. Each constructor adds a Tick handler, and only
-    /// InternalCloseForm removes it.
+    /// Static, so one timer serves every WaitStage. Each constructor adds a Tick handler, and
+    /// closing the form removes it.
     /// </summary>
     private static System.Windows.Forms.Timer WaitTimer = new System.Windows.Forms.Timer();
     /// <summary>
@@ -71,6 +71,14 @@ namespace VelbeTec
       this.Close();
 
     } // end of InternalCloseForm
+
+    // A close by any other path, such as the system's close key, stops the timer too.
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      WaitTimer.Stop();
+      WaitTimer.Tick -= new EventHandler(WaitTimerEventProcessor);
+      base.OnFormClosed(e);
+    } // end of OnFormClosed
 
     private void Start_ClientSizeChanged(object sender, EventArgs e)
     {
