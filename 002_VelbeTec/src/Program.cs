@@ -103,6 +103,9 @@ namespace VelbeTec
 
                 //specify whether or not to use animations. Default is to use full.
             }
+            // These must run before any window is created, the warning box below included.
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
             // monitorN selects index N-1 in Screen.AllScreens; an index beyond the attached
             // displays falls back to the primary screen's index.
             if (g_monitor >= Screen.AllScreens.Length)
@@ -123,10 +126,6 @@ namespace VelbeTec
             g_currentLocalization = g_settings.LocalizationFile;
             g_local.ReadSettings(g_currentLocalization);
             
-			// These must run before any window is created, so the warning box above must stay
-			// after them or be created without visual styles.
-			Application.EnableVisualStyles();
-			Application.SetCompatibleTextRenderingDefault(false);
 			Application.Run(new Main());
         }
 
