@@ -125,6 +125,24 @@ namespace Tests
             }
         }
 
+        // Once a resize has asked for the upgrade again, declining it keeps the first class seat chosen before.
+        [Fact]
+        public void DecliningALaterUpgradeKeepsTheFirstClassSeatChosen()
+        {
+            using (Form stage = Show(d => new SeatStage(d)))
+            {
+                Seats map = Ui.Find<Seats>(stage, "seats");
+                Ui.Answer<FCUpgrade>(dialog => Click(dialog, "btnOK"));
+                TapSeat(map, 0.311, 0.039);     // first class row 1, seat B
+                map.SetFinalSize();
+                Ui.Answer<FCUpgrade>(dialog => Click(dialog, "btnCancel"));
+                TapSeat(map, 0.230, 0.039);     // row 1, seat A: free, upgrade declined
+                Assert.True((bool)Ui.Field<object>(map, "bSelFirstClass"));
+                Assert.Equal(new Point(1, 0), Ui.Field<object>(map, "pSelSeat"));
+                Click(stage, "btnBack");
+            }
+        }
+
         [Fact]
         public void ATapJustBelowTheLastRowTakesTheLastRow()
         {

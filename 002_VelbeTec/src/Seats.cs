@@ -207,11 +207,14 @@ namespace VelbeTec
 			{
 				// The artwork is scaled to the control width and keeps its aspect ratio. For
 				// example, a 400 x 1600 source in a 200 wide control becomes 200 x 800.
+				if (backgroundImage != null)
+					backgroundImage.Dispose();
 				backgroundImage = new Bitmap(this.Size.Width, (this.BackgroundImage.Height * this.Size.Width) / this.BackgroundImage.Width);
 
 				if (backgroundImage != null)
 				{
 					Image img = (Image)backgroundImage.Clone();
+					img.Dispose();
 					Graphics g = Graphics.FromImage(backgroundImage);
 					g.DrawImage(this.BackgroundImage, 
 						new Rectangle(new Point(0, 0),	backgroundImage.Size),
@@ -232,6 +235,10 @@ namespace VelbeTec
 			}
 			
 			// Recreate anything we need based upon our control size
+			if (textBrush != null)
+				textBrush.Dispose();
+			if (selectedBrush != null)
+				selectedBrush.Dispose();
 			textBrush = new SolidBrush(this.ForeColor);
 			selectedBrush = new SolidBrush(Color.Green);
 			
@@ -463,9 +470,8 @@ namespace VelbeTec
 								Program.Swoosh();
 								FCUpgrade upgrade = new FCUpgrade();
 								upgrade.ShowDialog();
-								bSelFirstClass = upgrade.GetResult();
-								if (bSelFirstClass)
-									bUpgraded = true;
+								if (upgrade.GetResult())
+									bSelFirstClass = bUpgraded = true;
 								else
 									return;
 							}
