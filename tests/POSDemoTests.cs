@@ -125,6 +125,15 @@ namespace Tests
         }
 
         [Fact]
+        public void P2_APromptClosedRightAfterItIsShownStaysClosed()
+        {
+            Start();
+            TouchToStart.ShowTouchToStart();
+            TouchToStart.CloseTouchToStart();
+            Assert.Null(Prompt());
+        }
+
+        [Fact]
         public void P3_FourPagesOfTenItemsWithEmptyOnesHidden()
         {
             Start();

@@ -18,6 +18,11 @@ namespace POSDemo
 		static TouchToStart formInstance = null;
 
 		/// <summary>
+		/// Set by the prompt's thread once a new prompt is shown.
+		/// </summary>
+		static AutoResetEvent formShown = new AutoResetEvent(false);
+
+		/// <summary>
 		/// Required designer variable.
 		/// </summary>
 		private LormeDor.DemoText textTouchToStart;
@@ -43,24 +48,29 @@ namespace POSDemo
 
         public static void ShowTouchToStart()
         {
-            // Returns at once: the prompt runs modally on its own thread, so the caller's thread
-            // never blocks.
+            // Returns once the prompt is shown, so CloseTouchToStart reaches it at once: the
+            // prompt runs modally on its own thread, which does not keep the program running.
             Thread th = new Thread(new ThreadStart(MyTouchToStartThreadFunc));
+            th.IsBackground = true;
             th.Start();
+            formShown.WaitOne();
         }
 
         public static void CloseTouchToStart()
         {
             // Invoke runs the close on the thread that created the form, because that thread owns
-            // the form.
-            if (formInstance != null)
-                formInstance.Invoke(formInstance.delegateCloseForm);
+            // the form. The field is read once, as the prompt's thread clears it after a click.
+            TouchToStart form = formInstance;
+            if (form != null)
+                form.Invoke(form.delegateCloseForm);
         }
 
         private static void MyTouchToStartThreadFunc()
         {
-            formInstance = new TouchToStart();
-            formInstance.ShowDialog();
+            TouchToStart form = new TouchToStart();
+            form.Shown += delegate { formInstance = form; formShown.Set(); };
+            form.ShowDialog();
+            form.Dispose();
         }
 
         private void InternalCloseForm()
@@ -100,6 +110,10 @@ namespace POSDemo
 				{
 					components.Dispose();
 				}
+				if (BackgroundImage != null)
+					BackgroundImage.Dispose();
+				if (Program.g_showCursor == false)
+					Cursor.Dispose();
 			}
 			base.Dispose( disposing );
 		}
