@@ -176,9 +176,9 @@ namespace POSDemo
                     {
                         menuItem++;     // Increment menu item counter
 
-                        // Only do 10 rows, which is all we show
+                        // Only do 10 rows of the 4 columns, which is all we show
                         // Make sure we don't over run the array!
-                        if (menuItem < 10)
+                        if ((menuPage >= 0) && (menuPage < 4) && (menuItem < 10))
                         {
                             // Default values for attributes that are not present
                             string name = "";
@@ -415,7 +415,7 @@ namespace POSDemo
                 // Done, close file
                 t.Close();
             }
-            catch (XmlException ex)
+            catch (Exception ex)
             {
                 Console.WriteLine("error occured: " + ex.Message);
                 return false;

@@ -134,7 +134,7 @@ namespace POSDemo
                 // Done, close file
                 t.Close();
             }
-            catch (XmlException e)
+            catch (Exception e)
             {
                 // Build message box with exception information
                 string s = e.Message + "\n";
