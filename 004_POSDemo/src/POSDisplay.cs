@@ -37,6 +37,14 @@ namespace POSDemo
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if (disposing)
+			{
+				if (backgroundImage != null)
+					backgroundImage.Dispose();
+				if (textBrush != null)
+					textBrush.Dispose();
+				textFormat.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 
@@ -95,6 +103,8 @@ namespace POSDemo
 						}
 			}
 
+			if (backgroundImage != null)
+				backgroundImage.Dispose();
 			backgroundImage = new Bitmap(Size.Width, Size.Height);
 			if (backgroundImage != null)
 			{
@@ -116,8 +126,11 @@ namespace POSDemo
 				Font = new Font(fontName, newFS*0.75f, Font.Style, GraphicsUnit.Pixel);
 
 				tmpGraph.Dispose();
+				tmpImage.Dispose();
 			}
 
+			if (textBrush != null)
+				textBrush.Dispose();
 			textBrush = new SolidBrush(ForeColor);
 		}
 

@@ -100,6 +100,8 @@ namespace POSDemo
 				{
 					components.Dispose();
 				}
+				if (Program.g_showCursor == false)
+					Cursor.Dispose();
 			}
 			base.Dispose( disposing );
 		}
