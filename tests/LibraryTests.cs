@@ -96,7 +96,7 @@ namespace Tests
             return Show(800, 600, list);
         }
 
-        // L1
+        // DemoButton
         [Fact]
         public void ButtonHeldAfterHalfSecondThenNormalOnRelease()
         {
@@ -213,7 +213,7 @@ namespace Tests
             }
         }
 
-        // L2
+        // DemoToggleButton
         [Fact]
         public void ToggleReleaseTogglesAndPairFollows()
         {
@@ -264,7 +264,7 @@ namespace Tests
             }
         }
 
-        // L3
+        // DemoText
         [Fact]
         public void TextScalesWithParentAndShrinksToWidth()
         {
@@ -306,7 +306,7 @@ namespace Tests
             }
         }
 
-        // L4
+        // DemoPicture
         [Fact]
         public void PictureScalesWithParent()
         {
@@ -335,7 +335,7 @@ namespace Tests
             }
         }
 
-        // L5
+        // DemoList
         [Fact]
         public void ListAddSelectsNewItemAndRemoveClampsSelection()
         {
@@ -466,7 +466,7 @@ namespace Tests
             }
         }
 
-        // L6
+        // DemoAnimStack
         [Fact]
         public void AnimStackMovesFromStartToEndOverItsSteps()
         {
@@ -529,7 +529,7 @@ namespace Tests
             }
         }
 
-        // L7
+        // CustomerDisplay
         [Fact]
         public void CustomerDisplayOnMissingPortFailsAndWritesNothing()
         {

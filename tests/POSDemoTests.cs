@@ -87,7 +87,7 @@ namespace Tests
         Ticket Ticket { get { return Ui.Field<Ticket>(main, "ticket"); } }
 
         [Fact]
-        public void P1_SettingsAndTheLocalizationFileNamedThereAreRead()
+        public void SettingsAndTheLocalizationFileNamedThereAreRead()
         {
             Assert.Equal(4, Main.settings.ComPort);
             Start();
@@ -112,7 +112,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_PromptShowsCentredAndATouchedItemClosesIt()
+        public void PromptShowsCentredAndATouchedItemClosesIt()
         {
             Start(true);
             TouchToStart prompt = Prompt();
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_APromptClosedRightAfterItIsShownStaysClosed()
+        public void APromptClosedRightAfterItIsShownStaysClosed()
         {
             Start();
             TouchToStart.ShowTouchToStart();
@@ -134,7 +134,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P3_FourPagesOfTenItemsWithEmptyOnesHidden()
+        public void FourPagesOfTenItemsWithEmptyOnesHidden()
         {
             Start();
             Assert.Equal(new[] { "Coffee", "Tea", "Food", "Merch" }, Enumerable.Range(0, 4).Select(i => Ui.Find<DemoButton>(main, "btnPage" + i).Text));
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_SizedItemsAskTheSizeAndTheSameItemAndSizeMerge()
+        public void SizedItemsAskTheSizeAndTheSameItemAndSizeMerge()
         {
             Start();
             Item(0, 2, "btnMed");
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P5_TapeScrollsSelectsAndChangesCounts()
+        public void TapeScrollsSelectsAndChangesCounts()
         {
             Start();
             Item(2, 0);
@@ -208,7 +208,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P6_TotalAndTaxOnTheDisplayAndTaxIncludedPrices()
+        public void TotalAndTaxOnTheDisplayAndTaxIncludedPrices()
         {
             Start();
             Item(0, 0, "btnSmall");
@@ -238,7 +238,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P7_CustomerDisplayIsOpenedOnTheComPortAndClosedAtExit()
+        public void CustomerDisplayIsOpenedOnTheComPortAndClosedAtExit()
         {
             Start();
             CustomerDisplay display = Ui.Field<CustomerDisplay>(main, "customerDisplay");
@@ -252,7 +252,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P8_CashBelowTheTotalIsRefusedAndEnoughGivesChange()
+        public void CashBelowTheTotalIsRefusedAndEnoughGivesChange()
         {
             Start();
             Item(2, 0);
@@ -286,7 +286,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P8_CardSwipeIsAuthorizedThenThanked()
+        public void CardSwipeIsAuthorizedThenThanked()
         {
             Start();
             Item(2, 0);
@@ -308,7 +308,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P9_NewEmptiesTapeTicketAndDisplayAndShowsThePromptAgain()
+        public void NewEmptiesTapeTicketAndDisplayAndShowsThePromptAgain()
         {
             Start();
             Item(2, 0);
@@ -321,7 +321,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P10_ExitClosesAndNoexitHidesIt()
+        public void ExitClosesAndNoexitHidesIt()
         {
             Program.g_noExit = true;
             Start();

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The launcher's jobs R1..R3, run through Program.Main with the menu answered from a timer.
+    // The launcher, run through Program.Main with the menu answered from a timer.
     public class PrineNoTests
     {
         static readonly Type program = typeof(MainMenu).Assembly.GetType("PrineNo.Program");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // TouchPaint's jobs T1..T10, driven through Main as Program.Main builds it.
+    // TouchPaint, driven through Main as Program.Main builds it.
     public class TouchPaintTests : IDisposable
     {
         Main main;
@@ -63,7 +63,7 @@ namespace Tests
         void PickBlue() { Drag("ctrlToolColor", 247, 64); }
 
         [Fact]
-        public void T1_StartsFullScreenWithOptions()
+        public void StartsFullScreenWithOptions()
         {
             Start();
             Size screen = Screen.AllScreens[0].Bounds.Size;
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T2_EveryPaintToolPaintsInThePickedColour()
+        public void EveryPaintToolPaintsInThePickedColour()
         {
             Start();
             PickRed();
@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T2_SecondTapCyclesTheVariantAndOtherToolsKeepTheirs()
+        public void SecondTapCyclesTheVariantAndOtherToolsKeepTheirs()
         {
             Start();
             Click("picBrushSolid");
@@ -111,7 +111,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T3_EraserMakesPaintTransparentUnderItOnly()
+        public void EraserMakesPaintTransparentUnderItOnly()
         {
             Start();
             PickRed();
@@ -145,7 +145,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T4_FillFillsInsideAClosedRingOnly()
+        public void FillFillsInsideAClosedRingOnly()
         {
             Start();
             PickRed();
@@ -173,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T5_WidthSetsTheNextStrokesSize()
+        public void WidthSetsTheNextStrokesSize()
         {
             Start();
             Drag("ctrlToolWidth", 5, C("ctrlToolWidth").Height / 5);
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T6_ColourPickReachesTheSurface()
+        public void ColourPickReachesTheSurface()
         {
             Start();
             // The first stroke paints in the colour under the cursor at the palette's bottom, black.
@@ -209,7 +209,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T6_ColourPickReachesTheSurfaceOnAn800x600Screen()
+        public void ColourPickReachesTheSurfaceOnAn800x600Screen()
         {
             // The form already has the screen's size when it starts; blue lies at 195 of the 281 wide control.
             Start(screen: new Rectangle(0, 0, 800, 600));
@@ -220,7 +220,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T7_PreviewShowsOnAChangeForOneSecond()
+        public void PreviewShowsOnAChangeForOneSecond()
         {
             Start();
             Form preview = (Form)Ui.Field<object>(main, "preview");
@@ -245,7 +245,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T8_UndoTakesBackTheLastStrokeOnce()
+        public void UndoTakesBackTheLastStrokeOnce()
         {
             Start();
             Drag("ctrlPaintSurface", 100, 200, 400, 200);
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T9_NewPageClearsTheSurface()
+        public void NewPageClearsTheSurface()
         {
             Start();
             Drag("ctrlPaintSurface", 100, 200, 400, 200);
@@ -270,7 +270,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T10_ExitClosesUnlessNoexit()
+        public void ExitClosesUnlessNoexit()
         {
             Start(noExit: true);
             Assert.False(C("picExit").Visible);
