@@ -216,7 +216,7 @@ namespace LormeDor
         {
             //Stop Animating
             AnimationTimer.Stop();
-            timerMode = TimerMode.None;;
+            timerMode = TimerMode.None;
         }
         //
         public void LinearAnimation(PointF startPosition, PointF endPosition,
@@ -374,22 +374,21 @@ namespace LormeDor
         //
         protected Point PositionImage(Point position, PointF scale)
         {
-            Point pos = new Point((int)(position.X * scale.X), (int)(position.Y * scale.Y));
-            return pos;
+            return new Point((int)(position.X * scale.X), (int)(position.Y * scale.Y));
         }
         //
         protected void MoveImage()
         {
-            SizeF sizeStep = new SizeF(((float)AnimEndSize.Width - AnimStartSize.Width) / AnimSteps,
-                                ((float)AnimEndSize.Height - AnimStartSize.Height) / AnimSteps);
-            SizeF tmpSize = new SizeF((float)AnimStartSize.Width + (sizeStep.Width * AnimCurrStep),
-                                    (float)AnimStartSize.Height + (sizeStep.Height * AnimCurrStep));
+            SizeF sizeStep = new SizeF((AnimEndSize.Width - AnimStartSize.Width) / AnimSteps,
+                                (AnimEndSize.Height - AnimStartSize.Height) / AnimSteps);
+            SizeF tmpSize = new SizeF(AnimStartSize.Width + (sizeStep.Width * AnimCurrStep),
+                                    AnimStartSize.Height + (sizeStep.Height * AnimCurrStep));
             AnimImageSize = new Size((int)(this.Width * tmpSize.Width / 100.0), (int)(this.Height * tmpSize.Height / 100.0));
             //
-            SizeF posStep = new SizeF(((float)AnimEndPosition.X - AnimStartPosition.X) / AnimSteps,
-                                        ((float)AnimEndPosition.Y - AnimStartPosition.Y) / AnimSteps);
-            PointF pos = new PointF((float)AnimStartPosition.X + (posStep.Width * AnimCurrStep),
-                                    (float)AnimStartPosition.Y + (posStep.Height * AnimCurrStep));
+            SizeF posStep = new SizeF((AnimEndPosition.X - AnimStartPosition.X) / AnimSteps,
+                                        (AnimEndPosition.Y - AnimStartPosition.Y) / AnimSteps);
+            PointF pos = new PointF(AnimStartPosition.X + (posStep.Width * AnimCurrStep),
+                                    AnimStartPosition.Y + (posStep.Height * AnimCurrStep));
             AnimImagePosition = new Point((int)(this.Width * pos.X / 100.0) - AnimImageSize.Width / 2,
                                             (int)(this.Height * pos.Y / 100.0) - AnimImageSize.Height / 2);
             this.Refresh();

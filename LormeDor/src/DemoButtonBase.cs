@@ -561,25 +561,25 @@ namespace LormeDor
         /// </summary>
         public virtual void SetFinalSize()
         {
-            Point parentLocation;
-            Size parentSize;
+            Point oldLocation;
+            Size oldSize;
             // Location and Size are taken as laid out for baseSize and scaled to the parent's
             // current size. Multiplying before dividing keeps integer precision: with baseSize
             // 800x600 and a 1024x768 parent, location (100,50) becomes (128,64) and size 200x100
             // becomes 256x128. Parent must be set and have a non-zero size.
             if (Parent.Size != baseSize)
             {
-                parentLocation = this.Location;
-                parentSize = this.Size;
-                this.Location = new Point(parentLocation.X * Parent.Size.Width / baseSize.Width, parentLocation.Y * Parent.Size.Height / baseSize.Height);
-                this.Size = new Size(parentSize.Width * Parent.Size.Width / baseSize.Width, parentSize.Height * Parent.Size.Height / baseSize.Height);
+                oldLocation = this.Location;
+                oldSize = this.Size;
+                this.Location = new Point(oldLocation.X * Parent.Size.Width / baseSize.Width, oldLocation.Y * Parent.Size.Height / baseSize.Height);
+                this.Size = new Size(oldSize.Width * Parent.Size.Width / baseSize.Width, oldSize.Height * Parent.Size.Height / baseSize.Height);
             }
 
-            Image parentsBackgroundImage;
-            Graphics graphics;
-            Size size;
-            Point point;
-            Size size2;
+            Image imageCopy;
+            Graphics g;
+            Size backgroundSize;
+            Point cropLocation;
+            Size cropSize;
 
             //
             // New sizes of button and parent are final size, scale the images and background colors
@@ -592,60 +592,60 @@ namespace LormeDor
                     // of the parent's background is stretched over the whole image, and the copy
                     // is drawn back on top so its transparent pixels show the parent behind the
                     // button. Each call paints into the stored images again.
-                    parentsBackgroundImage = (Image)overImage.Clone();
-                    graphics = Graphics.FromImage(overImage);
-                    size = Parent.BackgroundImage.Size;
+                    imageCopy = (Image)overImage.Clone();
+                    g = Graphics.FromImage(overImage);
+                    backgroundSize = Parent.BackgroundImage.Size;
                     // Maps the button's rectangle from parent client coordinates into background
                     // image pixels. With a 1600x1200 background on an 800x600 parent, location
                     // (100,50) maps to (200,100) and size 200x100 maps to 400x200.
-                    point = new Point(this.Location.X * size.Width / Parent.Size.Width, this.Location.Y * size.Height / Parent.Size.Height);
-                    size2 = new Size(this.Size.Width * size.Width / Parent.Size.Width, this.Size.Height * size.Height / Parent.Size.Height);
-                    graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), overImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
-                    graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), overImage.Size), new Rectangle(new Point(0, 0), overImage.Size), GraphicsUnit.Pixel);
-                    graphics.Save();
-                    graphics.Dispose();
-                    parentsBackgroundImage.Dispose();
+                    cropLocation = new Point(this.Location.X * backgroundSize.Width / Parent.Size.Width, this.Location.Y * backgroundSize.Height / Parent.Size.Height);
+                    cropSize = new Size(this.Size.Width * backgroundSize.Width / Parent.Size.Width, this.Size.Height * backgroundSize.Height / Parent.Size.Height);
+                    g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), overImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
+                    g.DrawImage(imageCopy, new Rectangle(new Point(0, 0), overImage.Size), new Rectangle(new Point(0, 0), overImage.Size), GraphicsUnit.Pixel);
+                    g.Save();
+                    g.Dispose();
+                    imageCopy.Dispose();
                 }
                 if (disabledImage != null)
                 {
-                    parentsBackgroundImage = (Image)disabledImage.Clone();
-                    graphics = Graphics.FromImage(disabledImage);
-                    size = Parent.BackgroundImage.Size;
-                    point = new Point(this.Location.X * size.Width / Parent.Size.Width, this.Location.Y * size.Height / Parent.Size.Height);
-                    size2 = new Size(this.Size.Width * size.Width / Parent.Size.Width, this.Size.Height * size.Height / Parent.Size.Height);
-                    graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), disabledImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
-                    graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), disabledImage.Size), new Rectangle(new Point(0, 0), disabledImage.Size), GraphicsUnit.Pixel);
-                    graphics.Save();
-                    graphics.Dispose();
-                    parentsBackgroundImage.Dispose();
+                    imageCopy = (Image)disabledImage.Clone();
+                    g = Graphics.FromImage(disabledImage);
+                    backgroundSize = Parent.BackgroundImage.Size;
+                    cropLocation = new Point(this.Location.X * backgroundSize.Width / Parent.Size.Width, this.Location.Y * backgroundSize.Height / Parent.Size.Height);
+                    cropSize = new Size(this.Size.Width * backgroundSize.Width / Parent.Size.Width, this.Size.Height * backgroundSize.Height / Parent.Size.Height);
+                    g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), disabledImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
+                    g.DrawImage(imageCopy, new Rectangle(new Point(0, 0), disabledImage.Size), new Rectangle(new Point(0, 0), disabledImage.Size), GraphicsUnit.Pixel);
+                    g.Save();
+                    g.Dispose();
+                    imageCopy.Dispose();
                 }
                 if (pressedImage != null)
                 {
-                    parentsBackgroundImage = (Image)pressedImage.Clone();
-                    graphics = Graphics.FromImage(pressedImage);
-                    size = Parent.BackgroundImage.Size;
-                    point = new Point(this.Location.X * size.Width / Parent.Size.Width, this.Location.Y * size.Height / Parent.Size.Height);
-                    size2 = new Size(this.Size.Width * size.Width / Parent.Size.Width, this.Size.Height * size.Height / Parent.Size.Height);
-                    graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), pressedImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
-                    graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), pressedImage.Size), new Rectangle(new Point(0, 0), pressedImage.Size), GraphicsUnit.Pixel);
-                    graphics.Save();
-                    graphics.Dispose();
-                    parentsBackgroundImage.Dispose();
+                    imageCopy = (Image)pressedImage.Clone();
+                    g = Graphics.FromImage(pressedImage);
+                    backgroundSize = Parent.BackgroundImage.Size;
+                    cropLocation = new Point(this.Location.X * backgroundSize.Width / Parent.Size.Width, this.Location.Y * backgroundSize.Height / Parent.Size.Height);
+                    cropSize = new Size(this.Size.Width * backgroundSize.Width / Parent.Size.Width, this.Size.Height * backgroundSize.Height / Parent.Size.Height);
+                    g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), pressedImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
+                    g.DrawImage(imageCopy, new Rectangle(new Point(0, 0), pressedImage.Size), new Rectangle(new Point(0, 0), pressedImage.Size), GraphicsUnit.Pixel);
+                    g.Save();
+                    g.Dispose();
+                    imageCopy.Dispose();
                 }
                 if (normalImage != null)
                 {
-                    size = Parent.BackgroundImage.Size;
-                    point = new Point(this.Location.X * size.Width / Parent.Size.Width, this.Location.Y * size.Height / Parent.Size.Height);
-                    size2 = new Size(this.Size.Width * size.Width / Parent.Size.Width, this.Size.Height * size.Height / Parent.Size.Height);
-                    parentsBackgroundImage = (Image)normalImage.Clone();
-                    graphics = Graphics.FromImage(normalImage);
+                    backgroundSize = Parent.BackgroundImage.Size;
+                    cropLocation = new Point(this.Location.X * backgroundSize.Width / Parent.Size.Width, this.Location.Y * backgroundSize.Height / Parent.Size.Height);
+                    cropSize = new Size(this.Size.Width * backgroundSize.Width / Parent.Size.Width, this.Size.Height * backgroundSize.Height / Parent.Size.Height);
+                    imageCopy = (Image)normalImage.Clone();
+                    g = Graphics.FromImage(normalImage);
 
-                    graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), normalImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
-                    graphics.DrawImage(parentsBackgroundImage, new Rectangle(new Point(0, 0), normalImage.Size), new Rectangle(new Point(0, 0), normalImage.Size), GraphicsUnit.Pixel);
+                    g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), normalImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
+                    g.DrawImage(imageCopy, new Rectangle(new Point(0, 0), normalImage.Size), new Rectangle(new Point(0, 0), normalImage.Size), GraphicsUnit.Pixel);
 
-                    graphics.Save();
-                    graphics.Dispose();
-                    parentsBackgroundImage.Dispose();
+                    g.Save();
+                    g.Dispose();
+                    imageCopy.Dispose();
                 }
             }
 
@@ -655,15 +655,15 @@ namespace LormeDor
 
             if (backgroundImage != null && Parent.BackgroundImage != null)
             {
-                parentsBackgroundImage = (Image)backgroundImage.Clone();
-                graphics = Graphics.FromImage(backgroundImage);
-                size = Parent.BackgroundImage.Size;
-                point = new Point(this.Location.X * size.Width / Parent.Size.Width, this.Location.Y * size.Height / Parent.Size.Height);
-                size2 = new Size(this.Size.Width * size.Width / Parent.Size.Width, this.Size.Height * size.Height / Parent.Size.Height);
-                graphics.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), backgroundImage.Size), new Rectangle(point, size2), GraphicsUnit.Pixel);
-                graphics.Save();
-                graphics.Dispose();
-                parentsBackgroundImage.Dispose();
+                imageCopy = (Image)backgroundImage.Clone();
+                g = Graphics.FromImage(backgroundImage);
+                backgroundSize = Parent.BackgroundImage.Size;
+                cropLocation = new Point(this.Location.X * backgroundSize.Width / Parent.Size.Width, this.Location.Y * backgroundSize.Height / Parent.Size.Height);
+                cropSize = new Size(this.Size.Width * backgroundSize.Width / Parent.Size.Width, this.Size.Height * backgroundSize.Height / Parent.Size.Height);
+                g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), backgroundImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
+                g.Save();
+                g.Dispose();
+                imageCopy.Dispose();
             }
 
             // The font is fitted once here, against the final size, so the first paint starts with
@@ -672,10 +672,10 @@ namespace LormeDor
                 Font = new Font(fontName, (float)(Height * TextHeight), Font.Style, GraphicsUnit.Pixel);
             else
                 Font = new Font(fontName, (float)fontSize, Font.Style, GraphicsUnit.Pixel);
-            graphics = Graphics.FromImage(backgroundImage);
-            PaintEventArgs pe = new PaintEventArgs(graphics, new Rectangle(0, 0, Size.Width, Size.Height));
+            g = Graphics.FromImage(backgroundImage);
+            PaintEventArgs pe = new PaintEventArgs(g, new Rectangle(0, 0, Size.Width, Size.Height));
             CheckFont(pe);
-            graphics.Dispose();
+            g.Dispose();
             pe.Dispose();
             // Recording the parent size as the new base means a second call with an unchanged
             // parent skips the rescale above.
@@ -1017,7 +1017,6 @@ namespace LormeDor
         {
             // EchoButtonState in this class does not raise DemoButtonStateEcho, so adopting the
             // partner's state does not bounce back to it.
-            DemoButtonBase button = (DemoButtonBase)e.ButtonItem;
             EchoButtonState(e.ButtonState);
         }
 

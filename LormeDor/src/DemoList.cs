@@ -119,9 +119,9 @@ namespace LormeDor
                 Size computedRes = Parent.BackgroundImage.Size;
                 // Maps this control's rectangle into the parent image's pixels, so images of any
                 // resolution line up with the parent.
-                Point abfgCropLocation = new Point(Location.X * computedRes.Width / Parent.Size.Width, Location.Y * computedRes.Height / Parent.Size.Height);
-                Size abfgCropSize = new Size(Size.Width * computedRes.Width / Parent.Size.Width, Size.Height * computedRes.Height / Parent.Size.Height);
-                g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), backgroundImage.Size), new Rectangle(abfgCropLocation, abfgCropSize), GraphicsUnit.Pixel);
+                Point cropLocation = new Point(Location.X * computedRes.Width / Parent.Size.Width, Location.Y * computedRes.Height / Parent.Size.Height);
+                Size cropSize = new Size(Size.Width * computedRes.Width / Parent.Size.Width, Size.Height * computedRes.Height / Parent.Size.Height);
+                g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), backgroundImage.Size), new Rectangle(cropLocation, cropSize), GraphicsUnit.Pixel);
                 
 				g.Save();
 				// Find font size that fits twenty characters across the width
@@ -155,7 +155,7 @@ namespace LormeDor
             {
                 fontName = value;
                 if (Height > 0)
-                    Font = new Font(fontName, (float)this.Height, Font.Style, GraphicsUnit.Pixel);
+                    Font = new Font(fontName, this.Height, Font.Style, GraphicsUnit.Pixel);
             }
             get
             {

@@ -7,7 +7,7 @@ namespace LormeDor
 	/// </summary>
 	public class DemoListStateEventArgs : EventArgs
 	{
-		private Object buttonItem;
+		private Object listItem;
 		private EventArgs triggerEventArgs;
         private int currSelection;
 
@@ -33,9 +33,9 @@ namespace LormeDor
 			}
 		}
 
-        public DemoListStateEventArgs(Object buttonItem, int currSelection, EventArgs args)
+        public DemoListStateEventArgs(Object listItem, int currSelection, EventArgs args)
 		{
-			this.buttonItem = buttonItem;
+			this.listItem = listItem;
 			this.triggerEventArgs = args;
             this.currSelection = currSelection;
 		}

@@ -32,8 +32,8 @@ namespace LormeDor
 		protected Point cropLocation = new Point(0,0);
 		protected Size cropSize = new Size(1,1);
 
-        protected SizeF fontSize = new SizeF( 1, 1 );
-        protected RectangleF fontRect = new Rectangle( 0, 0, 1, 1 );
+        protected SizeF textSize = new SizeF( 1, 1 );
+        protected RectangleF textRect = new Rectangle( 0, 0, 1, 1 );
 
 		public DemoText()
 		{			
@@ -189,7 +189,7 @@ namespace LormeDor
 				sFormat.FormatFlags = 0;
 				while( true )
 				{					
-					textSize = e.Graphics.MeasureString( Text, Font, new SizeF( (float)Width, (float)(this.Height*TextHeight) ), sFormat, out charactersFitted, out linesFilled );
+					textSize = e.Graphics.MeasureString( Text, Font, new SizeF( Width, (float)(this.Height*TextHeight) ), sFormat, out charactersFitted, out linesFilled );
 					if( charactersFitted < Text.Length ) // shrink font
 					{
 						Font = new Font( fontName, Font.Size*3/4, Font.Style, GraphicsUnit.Pixel );
@@ -256,7 +256,7 @@ namespace LormeDor
 				// earlier layout does not carry over.
 				Font = new Font( fontName, (float)(this.Height*textHeight), Font.Style, GraphicsUnit.Pixel );
 				parentSize = this.Parent.Size;				
-				fontSize = CheckFont( e );  // Check font fits nicely!
+				textSize = CheckFont( e );  // Check font fits nicely!
 
 				switch( TextAlign )
 				{
@@ -266,16 +266,16 @@ namespace LormeDor
 						// Every alignment is centred vertically; only the horizontal part of
 						// TextAlign is used. The box is the measured size truncated and widened by
 						// one pixel.
-						fontRect = new RectangleF((Width-fontSize.Width)/2,(Height-fontSize.Height)/2,(float)((int)fontSize.Width+1),(float)((int)fontSize.Height+1));
+						textRect = new RectangleF((Width-textSize.Width)/2,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
 						break;
 					case ContentAlignment.TopRight:
 					case ContentAlignment.MiddleRight:
 					case ContentAlignment.BottomRight:
-						fontRect = new RectangleF(Width-fontSize.Width,(Height-fontSize.Height)/2,(float)((int)fontSize.Width+1),(float)((int)fontSize.Height+1));
+						textRect = new RectangleF(Width-textSize.Width,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
 						break;
 					// Left alignments, and any value not listed, start the text at X 0.
 					default:
-						fontRect = new RectangleF(0,(Height-fontSize.Height)/2,(float)((int)fontSize.Width+1),(float)((int)fontSize.Height+1));
+						textRect = new RectangleF(0,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
 						break;
 				}
 				uiInitted = true;
@@ -301,12 +301,12 @@ namespace LormeDor
 				{
 					StringFormat sFormat = new StringFormat();
 					sFormat.FormatFlags = StringFormatFlags.NoClip;										
-					e.Graphics.DrawString( Text, Font, drawBrush, this.fontRect, sFormat );
+					e.Graphics.DrawString( Text, Font, drawBrush, this.textRect, sFormat );
 					sFormat.Dispose();
 				}
 				else
 				{
-					e.Graphics.DrawString( Text, Font, drawBrush, this.fontRect);
+					e.Graphics.DrawString( Text, Font, drawBrush, this.textRect);
 				}
 			}
 		}
