@@ -157,34 +157,34 @@ namespace VelbeTec
                     msrDone = true;
                     msrUserName = "";
 
-                    int carrot = 0;
+                    int caret = 0;
                     int slash = 0, slash2 = 0;
 
-                    string surName = "", fName = "";
+                    string firstName = "", lastName = "";
 
                     char[] delimiters = { '/', '$', ' ' };
-                    // Parsing starts after the first '^'. Example: "X^SMITH/JOHN ?\r" gives fName
-                    // "SMITH", surName "JOHN" and user name "JOHN SMITH".
-                    carrot = msrKeys.IndexOf('^') + 1;
+                    // Parsing starts after the first '^'. Example: "X^SMITH/JOHN ?\r" gives lastName
+                    // "SMITH", firstName "JOHN" and user name "JOHN SMITH".
+                    caret = msrKeys.IndexOf('^') + 1;
                     // If there is no '^', or it is the first character, no field is read and the
                     // user name becomes a single space.
-                    if ((carrot - 1) > 0)
+                    if ((caret - 1) > 0)
                     {
-                        slash = msrKeys.IndexOfAny(delimiters, carrot);
+                        slash = msrKeys.IndexOfAny(delimiters, caret);
                         // IndexOfAny returns -1 when no '/', '$' or space follows, so the field is
                         // left empty.
-                        if (slash >= carrot)
+                        if (slash >= caret)
                         {
-                            fName = msrKeys.Substring(carrot, slash - carrot);		//suname
+                            lastName = msrKeys.Substring(caret, slash - caret);
                             //Remove digits from last name
-                            fName = RemoveMSRDigits(fName);
+                            lastName = RemoveMSRDigits(lastName);
 
                             slash2 = msrKeys.IndexOfAny(delimiters, slash + 1);
                             if (slash2 >= slash)
                             {
-                                surName = msrKeys.Substring(slash + 1, slash2 - slash - 1);		//fname
+                                firstName = msrKeys.Substring(slash + 1, slash2 - slash - 1);
                                 //Remove digits from first name
-                                surName = RemoveMSRDigits(surName);
+                                firstName = RemoveMSRDigits(firstName);
 
                                 int slash3 = msrKeys.IndexOfAny(delimiters, slash2 + 1);
                                 if (slash3 >= slash2)
@@ -200,7 +200,7 @@ namespace VelbeTec
 
                     // The second field comes first in the result, and the two are always joined by
                     // one space, even when both are empty.
-                    msrUserName = surName + " " + fName;
+                    msrUserName = firstName + " " + lastName;
                     g_traveller = msrUserName;
 
                     return true;

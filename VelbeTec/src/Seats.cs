@@ -452,8 +452,7 @@ namespace VelbeTec
 			// was a drag and selects nothing.
 			if ((Math.Abs(e.X - firstMouse.X) < 15) && (Math.Abs(e.Y - firstMouse.Y) < 15))
 			{
-				bool selectVal = ItemHitTest(e.X, e.Y);
-				if (selectVal)
+				if (ItemHitTest(e.X, e.Y))
 				{
 					// A taken seat leaves the current selection unchanged.
 					if (bSeatTaken == true)
