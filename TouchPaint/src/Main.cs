@@ -452,7 +452,7 @@ namespace TouchPaint
 					currBrush = BrushTools.BRUSH_FEATHERED;
 				else
 					currBrush = BrushTools.BRUSH_SOLID;
-                PlayClick2();
+                PlayPop();
             }
             else
 			{
@@ -483,7 +483,7 @@ namespace TouchPaint
 					currStipple = StippleTools.STIPPLE_3;
 				else
 					currStipple = StippleTools.STIPPLE_1;
-                PlayClick2();
+                PlayPop();
             }
             else
 			{
@@ -512,7 +512,7 @@ namespace TouchPaint
 					currShape = ShapeTools.SHAPE_PAW;
 				else
 					currShape = ShapeTools.SHAPE_CIRCLE;
-                PlayClick2();
+                PlayPop();
             }
             else
 			{
@@ -538,7 +538,7 @@ namespace TouchPaint
 					currCaligraphy = CaligraphyTools.CALIGRAPHY_2;
 				else
 					currCaligraphy = CaligraphyTools.CALIGRAPHY_1;
-                PlayClick2();
+                PlayPop();
             }
             else
 			{
@@ -767,7 +767,7 @@ namespace TouchPaint
 			return;
         }
 
-        private void PlayClick2()
+        private void PlayPop()
         {
 			PlaySound(@"Pop.wav", IntPtr.Zero, PlaySoundFlags.SND_NOWAIT);
 			return;

@@ -447,7 +447,7 @@ namespace TouchPaint
 
             if (this.surface != null)
             {
-                e.Graphics.DrawImage((Image)this.surface, 0, 0, this.Size.Width, this.Size.Height);
+                e.Graphics.DrawImage(this.surface, 0, 0, this.Size.Width, this.Size.Height);
             }
         }
 
@@ -544,10 +544,10 @@ namespace TouchPaint
             }
             else
             {
-                Graphics g = Graphics.FromImage((Image)surface);
+                Graphics g = Graphics.FromImage(surface);
                 // The imprint is centred on the touch point. toolSize 50 at (100, 100) is drawn
                 // with its top-left at (75, 75).
-                g.DrawImage((Image)toolCursor, new Point(x - (int)(this.toolSize / 2), y - (int)(this.toolSize / 2)));
+                g.DrawImage(toolCursor, new Point(x - this.toolSize / 2, y - this.toolSize / 2));
                 g.Save();
                 g.Dispose();
             }
@@ -564,8 +564,8 @@ namespace TouchPaint
             if (toolCursor == null || tool == Main.PaintTools.PAINT_FILL)
                 return;
 
-            float endpointX = (float)x - lastPoint.X;
-            float endpointY = (float)y - lastPoint.Y;
+            float deltaX = (float)x - lastPoint.X;
+            float deltaY = (float)y - lastPoint.Y;
 
             // Based on the tool in use, calculate the number of imprints of the tool that need 
             // to be laid down on the drawing surface to give proper painting distance
@@ -578,12 +578,12 @@ namespace TouchPaint
                         case Main.BrushTools.BRUSH_FEATHERED:
                             // The imprint count is half the Manhattan distance. A move of dx 30,
                             // dy 10 gives 20 imprints.
-                            numImprints = (int)((Math.Abs(endpointX) + Math.Abs(endpointY)) / 2);
+                            numImprints = (int)((Math.Abs(deltaX) + Math.Abs(deltaY)) / 2);
                             break;
                         default:
                             // Solid brushes use a quarter of that: dx 30, dy 10 gives 20 / 4 = 5
                             // imprints.
-                            numImprints = (int)((Math.Abs(endpointX) + Math.Abs(endpointY)) / 2) / 4;
+                            numImprints = (int)((Math.Abs(deltaX) + Math.Abs(deltaY)) / 2) / 4;
                             break;
                     }
                     break;
@@ -596,10 +596,10 @@ namespace TouchPaint
                     numImprints = 1;
                     break;
                 case Main.PaintTools.PAINT_CALIGRAPHY:
-                    numImprints = (int)((Math.Abs(endpointX) + Math.Abs(endpointY)) / 2);
+                    numImprints = (int)((Math.Abs(deltaX) + Math.Abs(deltaY)) / 2);
                     break;
                 case Main.PaintTools.ERASER:
-                    numImprints = (int)((Math.Abs(endpointX) + Math.Abs(endpointY)) / 2) / 4;
+                    numImprints = (int)((Math.Abs(deltaX) + Math.Abs(deltaY)) / 2) / 4;
                     break;
             }
 
@@ -610,12 +610,12 @@ namespace TouchPaint
             // This is the step per imprint: dx 30 over 5 imprints gives 6 px. Imprints start one
             // step past lastPoint and the last lands on (x, y). The previous call or PaintAt
             // already painted lastPoint itself.
-            endpointX = endpointX / numImprints;
-            endpointY = endpointY / numImprints;
+            deltaX = deltaX / numImprints;
+            deltaY = deltaY / numImprints;
 
             // Paint each imprint of the tool into the drawing surface
-            float tempX = this.lastPoint.X + endpointX;
-            float tempY = this.lastPoint.Y + endpointY;
+            float tempX = this.lastPoint.X + deltaX;
+            float tempY = this.lastPoint.Y + deltaY;
 
             if (tool == Main.PaintTools.ERASER)
             {
@@ -625,19 +625,19 @@ namespace TouchPaint
                     // off the surface is skipped. DrawImage in the other branch clips by itself.
                     if ((int)tempX >= 0 && (int)tempX < surface.Width && (int)tempY >= 0 && (int)tempY < surface.Height)
                         Erase((int)tempX, (int)tempY);
-                    tempX += endpointX;
-                    tempY += endpointY;
+                    tempX += deltaX;
+                    tempY += deltaY;
                 }
             }
             else
             {
-                Graphics g = Graphics.FromImage((Image)surface);
+                Graphics g = Graphics.FromImage(surface);
 
                 for (int loopoffset = 0; loopoffset < numImprints; loopoffset++)
                 {
-                    g.DrawImage((Image)this.toolCursor, new Point((int)tempX - (int)(this.toolSize / 2), (int)tempY - (int)(this.toolSize / 2)));
-                    tempX += endpointX;
-                    tempY += endpointY;
+                    g.DrawImage(this.toolCursor, new Point((int)tempX - this.toolSize / 2, (int)tempY - this.toolSize / 2));
+                    tempX += deltaX;
+                    tempY += deltaY;
                 }
                 g.Save();
                 g.Dispose();
@@ -810,20 +810,20 @@ namespace TouchPaint
                 yOrigin = 0;
             }
 
-            // invertedY is one past the last eraser row. toolSize 50 at y = 100 covers rows 75 to
+            // endY is one past the last eraser row. toolSize 50 at y = 100 covers rows 75 to
             // 124 and gives 125. It is clamped inside the surface so LockBits gets a rectangle
             // within the bitmap.
-            int invertedY = y - (toolSize / 2) + (toolSize);
+            int endY = y - (toolSize / 2) + (toolSize);
 
-            if (invertedY >= (surface.Height))
+            if (endY >= (surface.Height))
             {
-                invertedY = surface.Height;
+                endY = surface.Height;
             }
 
             // Full-width rows from the top down to the band's end are locked, since libgdiplus also
             // writes a lock starting below row 0 back over row 0. Column c of band row r sits at
             // c + (r + yOrigin) * bmpData.Width.
-            Rectangle rect = new Rectangle(0, 0, surface.Width, invertedY);
+            Rectangle rect = new Rectangle(0, 0, surface.Width, endY);
             BitmapData bmpData = surface.LockBits(rect, ImageLockMode.ReadWrite, surface.PixelFormat);
             IntPtr Scan0 = bmpData.Scan0;
             int surfaceSize = bmpData.Height * bmpData.Width;
@@ -834,7 +834,7 @@ namespace TouchPaint
             // Run through all of the eraser pixels and apply its alpha value to this surface
             int xOrigin = x - (toolSize / 2);
 
-            for (int rowCounter = 0; rowCounter < invertedY - yOrigin; rowCounter++)
+            for (int rowCounter = 0; rowCounter < endY - yOrigin; rowCounter++)
             {
                 for (int colCounter = 0; colCounter < toolSize; colCounter++)
                 {
@@ -995,7 +995,7 @@ namespace TouchPaint
             uint matchColor = (uint)(m_startColor & 0xFFFFFF);
 
             // get current point, check if the alpha is 0/1
-            uint currentColor = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFF000000);
+            uint currentAlpha = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFF000000);
 
             // get current colour
             uint baseColor = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFFFFFF);
@@ -1004,7 +1004,7 @@ namespace TouchPaint
             if (m_pixelsChecked[x, y] == false && baseColor == matchColor)
             {
                 // make sure that this wasnt already the filled colour
-                if ((currentColor >> 24) < 255)
+                if ((currentAlpha >> 24) < 255)
                     m_rgbFFValues[x + y * m_bmpSize.Width] = m_fillColor;
                 else
                     return;  // stops during new filling sessions
@@ -1041,7 +1041,7 @@ namespace TouchPaint
                 return;
 
             // get current color of point
-            uint cc = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFF000000);
+            uint currentAlpha = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFF000000);
 
             // get current color of point
             uint currentColor = (uint)(m_rgbFFValues[x + y * m_bmpSize.Width] & 0xFFFFFF);
@@ -1058,7 +1058,7 @@ namespace TouchPaint
             uint compare = (uint)(Math.Abs(tempR) + Math.Abs(tempG) + Math.Abs(tempB));
 
             // continue flood fill if point is in range
-            if (!m_pixelsChecked[x, y] && (cc >> 24) > 0 && compare < 64)
+            if (!m_pixelsChecked[x, y] && (currentAlpha >> 24) > 0 && compare < 64)
             {
                 // replace the colour
                 m_rgbFFValues[x + y * m_bmpSize.Width] = m_fillColor;

@@ -12,13 +12,13 @@ namespace TouchPaint
 
     public class ToolColorEventArgs : EventArgs
     {
-        private object ctrlToolWidth;
+        private object ctrlToolColor;
         private Color curColor;
         private EventArgs triggerEventArgs;
 
         public ToolColorEventArgs(object ctrl, Color color, EventArgs args)
         {
-            this.ctrlToolWidth = ctrl;
+            this.ctrlToolColor = ctrl;
             this.curColor = color;
             this.triggerEventArgs = args;
         }
@@ -100,18 +100,18 @@ namespace TouchPaint
             {
                 //caculate the position and the size of the control
 
-                Point newLoc = this.Location;
-                Size newSize = this.Size;
+                Point oldLoc = this.Location;
+                Size oldSize = this.Size;
 
                 // Integer scaling: location (100,50) with parent 1024x768 and base 800x600 gives
                 // (128,64).
-                this.Location = new Point(newLoc.X * this.Parent.Size.Width / baseSize.Width, newLoc.Y * this.Parent.Size.Height / baseSize.Height);
-                int width = newSize.Width * this.Parent.Size.Width / baseSize.Width;
+                this.Location = new Point(oldLoc.X * this.Parent.Size.Width / baseSize.Width, oldLoc.Y * this.Parent.Size.Height / baseSize.Height);
+                int width = oldSize.Width * this.Parent.Size.Width / baseSize.Width;
                 // At that scale a width of 130 gives 166, rounded down to 164. A result of 0
                 // becomes 2 so the bitmap below has a nonzero size.
                 if ((width % 4) > 0) width -= (width % 4);//ensure Width can divided by 4
                 if (width == 0) width = 2;
-                int height = newSize.Height * this.Parent.Size.Height / baseSize.Height;
+                int height = oldSize.Height * this.Parent.Size.Height / baseSize.Height;
                 if ((height % 4) > 0) height -= (height % 4);//ensure Height can divided by 4
                 if (height == 0) height = 2;
                 this.Size = new Size(width, height);
@@ -135,7 +135,7 @@ namespace TouchPaint
 
             if (this.backgroundImage != null)
             {
-                Image oldMapImg = (Image)this.backgroundImage.Clone();
+                Image imageCopy = (Image)this.backgroundImage.Clone();
                     Graphics g = Graphics.FromImage(this.backgroundImage);
 
                     Size tmpSize = Parent.BackgroundImage.Size;
@@ -149,7 +149,7 @@ namespace TouchPaint
                     g.DrawImage(Parent.BackgroundImage, new Rectangle(new Point(0, 0), this.backgroundImage.Size), new Rectangle(pos, size), GraphicsUnit.Pixel);
                     g.Save();
                     g.Dispose();
-                    oldMapImg.Dispose();
+                    imageCopy.Dispose();
                 
                 // CalcColor samples this copy. The initial color below is taken at bottom center,
                 // clamped into the palette.

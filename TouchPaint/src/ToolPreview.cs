@@ -273,13 +273,12 @@ namespace TouchPaint
             
             IntPtr ptr = bmpData.Scan0;
 
-            // This is a pixel count, not a byte stride. A 32bpp row has no padding, so a 64x64
-            // mask gives 4096 ints.
-            int stride = toolShape.Width * toolShape.Height;
+            // A 32bpp row has no padding, so a 64x64 mask gives 4096 ints.
+            int pixelCount = toolShape.Width * toolShape.Height;
 
-            int[] pixel = new int[stride];
+            int[] pixel = new int[pixelCount];
 
-            System.Runtime.InteropServices.Marshal.Copy(ptr, pixel, 0, stride);
+            System.Runtime.InteropServices.Marshal.Copy(ptr, pixel, 0, pixelCount);
 
 
             for (int i = 0; i < pixel.Length; i++)
@@ -292,7 +291,7 @@ namespace TouchPaint
 
 
             // The pixels are copied back before UnlockBits so the changes end up in the bitmap.
-            System.Runtime.InteropServices.Marshal.Copy(pixel, 0, ptr, stride);
+            System.Runtime.InteropServices.Marshal.Copy(pixel, 0, ptr, pixelCount);
 
             bmp.UnlockBits(bmpData);
 

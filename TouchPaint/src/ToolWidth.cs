@@ -94,7 +94,7 @@ namespace TouchPaint
             {
                 // The cursor keeps its aspect ratio at the control's width. A 20x10 image in a
                 // 40-wide control is drawn 20 high.
-                int iHeight = (int)(((float)cursorImage.Height) * (((float)(this.Size.Width)) / cursorImage.Width));
+                int iHeight = (int)(cursorImage.Height * (((float)(this.Size.Width)) / cursorImage.Width));
                 // The cursor is centred on the thickness percentage, then raised 2 px. With Height
                 // 200, thickness 50 and iHeight 20, it is drawn at 100-10-2 = 88.
                 int iPos = (int)(thickness * (Size.Height / 100f) - iHeight / 2) - 2;
