@@ -32,7 +32,7 @@ namespace LormeDor
 		protected Point cropLocation = new Point(0,0);
 		protected Size cropSize = new Size(1,1);
 
-        protected SizeF textSize = new SizeF( 1, 1 );
+        protected SizeF measuredSize = new SizeF( 1, 1 );
         protected RectangleF textRect = new Rectangle( 0, 0, 1, 1 );
 
 		public DemoText()
@@ -256,7 +256,7 @@ namespace LormeDor
 				// earlier layout does not carry over.
 				Font = new Font( fontName, (float)(this.Height*textHeight), Font.Style, GraphicsUnit.Pixel );
 				parentSize = this.Parent.Size;				
-				textSize = CheckFont( e );  // Check font fits nicely!
+				measuredSize = CheckFont( e );  // Check font fits nicely!
 
 				switch( TextAlign )
 				{
@@ -266,16 +266,16 @@ namespace LormeDor
 						// Every alignment is centred vertically; only the horizontal part of
 						// TextAlign is used. The box is the measured size truncated and widened by
 						// one pixel.
-						textRect = new RectangleF((Width-textSize.Width)/2,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
+						textRect = new RectangleF((Width-measuredSize.Width)/2,(Height-measuredSize.Height)/2,(int)measuredSize.Width+1,(int)measuredSize.Height+1);
 						break;
 					case ContentAlignment.TopRight:
 					case ContentAlignment.MiddleRight:
 					case ContentAlignment.BottomRight:
-						textRect = new RectangleF(Width-textSize.Width,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
+						textRect = new RectangleF(Width-measuredSize.Width,(Height-measuredSize.Height)/2,(int)measuredSize.Width+1,(int)measuredSize.Height+1);
 						break;
 					// Left alignments, and any value not listed, start the text at X 0.
 					default:
-						textRect = new RectangleF(0,(Height-textSize.Height)/2,(int)textSize.Width+1,(int)textSize.Height+1);
+						textRect = new RectangleF(0,(Height-measuredSize.Height)/2,(int)measuredSize.Width+1,(int)measuredSize.Height+1);
 						break;
 				}
 				uiInitted = true;
